@@ -1,0 +1,19 @@
+using System;
+using System.Diagnostics.CodeAnalysis;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+namespace CA200SRVRLib
+{
+	[ComImport]
+	[Guid("A1874391-65BA-402A-A0F8-AE9F9A11EB8B")]
+	[ClassInterface(ClassInterfaceType.None)]
+	public class ProbeClass : IProbe, Probe, IProbeInfo
+	{
+		/// <summary>
+		/// Returns one spectral value for the given Frequency argument, computed by the server.
+		/// </summary>
+		[DispId(37)]
+		[MethodImpl(MethodImplOptions.InternalCall)]
+		public virtual extern float GetSpectrum([In] int Frequency);
+	}
+}

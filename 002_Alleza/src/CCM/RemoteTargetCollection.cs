@@ -1,0 +1,121 @@
+using System;
+using System.Collections;
+using System.ComponentModel;
+
+namespace Alleza.CCM
+{
+
+	/// <summary>
+	/// A strongly typed collection of <see cref="RemoteTarget"/> objects.
+	/// </summary>
+	public class RemoteTargetCollection : CollectionBase, ICustomTypeDescriptor
+	{
+
+		/// <summary>
+		/// Adds a <see cref="RemoteTarget"/> to the end of the collection.
+		/// </summary>
+		/// <param name="rt">The <see cref="RemoteTarget"/> to be added to the end of the collection.</param>
+		public void Add(RemoteTarget  rt)
+		{
+			// Exposes RemoteTarget objects to a property editor, one row per element.
+			List.Add(rt);
+		}
+
+		public void Remove(RemoteTarget rt)
+		{
+			// Removes the first matching element. Indexes of later elements shift down by one, so
+			// descriptors built earlier can point at a different item.
+			List.Remove(rt);
+		}
+		/// <summary>
+		/// Gets the <see cref="RemoteTarget"/> at the specified index.
+		/// </summary>
+	    public RemoteTarget  this[int index]  
+  		{
+  		 	// Throws ArgumentOutOfRangeException outside 0 to Count - 1.
+  		 	get{ return( (RemoteTarget) List[index] );}
+  		}
+
+		public String GetClassName()
+			{
+				// Passing true makes TypeDescriptor skip this class's own descriptor methods.
+				// Without it the lookup would call back into this implementation.
+				return TypeDescriptor.GetClassName(this, true);
+			}
+
+		public AttributeCollection GetAttributes()
+			{
+			return TypeDescriptor.GetAttributes(this, true);
+			}
+
+		public String GetComponentName()
+			{
+			return TypeDescriptor.GetComponentName(this, true);
+			}
+
+		public TypeConverter GetConverter()
+			{
+			return TypeDescriptor.GetConverter(this, true);
+			}
+
+		public EventDescriptor GetDefaultEvent()
+			{
+			return TypeDescriptor.GetDefaultEvent(this, true);
+			}
+
+		public PropertyDescriptor GetDefaultProperty()
+			{
+			return TypeDescriptor.GetDefaultProperty(this, true);
+			}
+
+		public object GetEditor(Type editorBaseType)
+			{
+			return TypeDescriptor.GetEditor(this, editorBaseType, true);
+			}
+
+		public EventDescriptorCollection GetEvents(Attribute[] attributes)
+			{
+			return TypeDescriptor.GetEvents(this, attributes, true);
+			}
+
+		public EventDescriptorCollection GetEvents()
+			{
+			return TypeDescriptor.GetEvents(this, true);
+			}
+
+		public object GetPropertyOwner(PropertyDescriptor pd)
+			{
+			return this;
+			}
+
+		public PropertyDescriptorCollection GetProperties(Attribute[] attributes)
+			{
+			// The attribute filter is ignored. Every element is listed regardless of the
+			// attributes requested.
+			return GetProperties();
+			}
+
+
+			 /// <summary>
+			 /// Builds the list fresh on each call, one descriptor per current index. An empty
+			 /// collection gives an empty list.
+			 /// </summary>
+			 public PropertyDescriptorCollection GetProperties()
+               {
+                   // Create a collection object to hold property descriptors
+                   PropertyDescriptorCollection pds = new 
+                       PropertyDescriptorCollection(null);
+                   
+                   // Iterate the list of items
+                   for (int i = 0; i < List.Count; i++)
+                   {
+                       // Create a property descriptor for the item and add to the property descriptor collection
+                       RemoteTargetCollectionPropertyDescriptor pd = new 
+                           RemoteTargetCollectionPropertyDescriptor(this, i);
+                       pds.Add(pd);
+                   }
+                   // return the property descriptor collection
+                   return pds;
+               }
+		}
+}
