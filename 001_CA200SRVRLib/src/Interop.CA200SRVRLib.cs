@@ -182,7 +182,7 @@ namespace CA200SRVRLib
         
         public void Dispose()
         {
-            this.Finalize();
+            this.Cleanup();
             GC.SuppressFinalize(this);
         }
     }
@@ -197,6 +197,12 @@ namespace CA200SRVRLib
     [ClassInterface(ClassInterfaceType.None)]
     public class Ca200Class : ICa200, Ca200
     {
+        
+        [DispId(1)]
+        public virtual extern Cas Cas { [MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+        
+        [DispId(2)]
+        public virtual extern Ca SingleCa { [MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.Interface)] get; }
         
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(3)]
@@ -217,6 +223,14 @@ namespace CA200SRVRLib
     [ComSourceInterfaces("CA200SRVRLib._ICaEvents\0\0")]
     public class CaClass : ICa, Ca, _ICaEvents_Event, ICaOption
     {
+        
+        public virtual extern event _ICaEvents_ExeCalZeroEventHandler ExeCalZero;
+        
+        [DispId(10)]
+        public virtual extern int RemoteMode { [MethodImpl(MethodImplOptions.InternalCall)] get; [MethodImpl(MethodImplOptions.InternalCall)] set; }
+        
+        [DispId(15)]
+        public virtual extern Probe SingleProbe { [MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.Interface)] get; }
         
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(17)]
@@ -337,6 +351,12 @@ namespace CA200SRVRLib
     [TypeLibType(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FDual)]
     public interface ICa
     {
+        [DispId(10)]
+        int RemoteMode { get; set; }
+        
+        [DispId(15)]
+        Probe SingleProbe { [return: MarshalAs(UnmanagedType.Interface)] get; }
+        
         [DispId(17)]
         void CalZero();
         
@@ -388,6 +408,12 @@ namespace CA200SRVRLib
     [TypeLibType(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FDual)]
     public interface ICa200
     {
+        [DispId(1)]
+        Cas Cas { [return: MarshalAs(UnmanagedType.Interface)] get; }
+        
+        [DispId(2)]
+        Ca SingleCa { [return: MarshalAs(UnmanagedType.Interface)] get; }
+        
         /// <summary>
         /// Same 38400 default as Ca200Class.SetConfiguration. Change both together.
         /// </summary>
@@ -511,6 +537,15 @@ namespace CA200SRVRLib
     [TypeLibType(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FDual)]
     public interface IProbe
     {
+        [DispId(1)]
+        float X { get; }
+        
+        [DispId(2)]
+        float Y { get; }
+        
+        [DispId(3)]
+        float Z { get; }
+        
         /// <summary>
         /// Takes the frequency as an int and returns one float value per call.
         /// </summary>

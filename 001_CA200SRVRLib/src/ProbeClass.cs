@@ -9,6 +9,15 @@ namespace CA200SRVRLib
 	[ClassInterface(ClassInterfaceType.None)]
 	public class ProbeClass : IProbe, Probe, IProbeInfo
 	{
+		[DispId(1)]
+		public virtual extern float X { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+
+		[DispId(2)]
+		public virtual extern float Y { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+
+		[DispId(3)]
+		public virtual extern float Z { [MethodImpl(MethodImplOptions.InternalCall)] get; }
+
 		/// <summary>
 		/// Returns one spectral value for the given Frequency argument, computed by the server.
 		/// </summary>

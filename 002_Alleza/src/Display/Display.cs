@@ -83,7 +83,7 @@ namespace Alleza.Display
                 switch (value)
                 {
                     case ColorSpaces.AdobeRGB:
-                        Red = new Color_xy(0.64f, 0.34f);
+                        Red = new Color_xy(0.64f, 0.33f);
                         Green = new Color_xy(.21f, .71f);
                         Blue = new Color_xy(.15f, .06f);
                         White = ColorSpace.PredefinedWhite(WhitePoints.D65_CIE);

@@ -243,9 +243,9 @@ namespace Alleza.Display
 		/// <returns>True if the bytes are equal, false otherwise.</returns>
 		public static bool operator ==(SmartByte a, SmartByte b)
 		{
-			// The casts to object keep this null test from calling this operator again. If either
-			// operand is null, the result is false.
-			if ((object) a == null || (object) b == null) return false;
+			// The casts to object keep this null test from calling this operator again. Two nulls
+			// are equal; one null is not equal to a byte.
+			if ((object) a == null || (object) b == null) return (object) a == (object) b;
 			return a.Byte == b.Byte;
 		}
 

@@ -204,7 +204,8 @@ namespace Alleza.Remote
                 if (this.sp.IsOpen)
                 {
                     // Leftover input is dropped so the reply holds only output from this command.
-                    this.sp.ReadExisting();
+                    if (this.sp.BytesToRead > 0)
+                        this.sp.ReadExisting();
                     // msg must be non-empty, because Substring throws on "". A message starting
                     // with "#" is never sent, and the result stays null.
                     if (msg.Substring(0, 1) != "#")
@@ -229,15 +230,15 @@ namespace Alleza.Remote
                             System.Threading.Thread.Sleep(this.userTimeOut);
                             check++;
                         }
-                        if (check == 25)
+                        if (check == this.ExitCount)
                         {
                             str = string.Empty;
                         }
                         else
                         {
                             check = 0;
-                            // Reading continues until the text ends with EndOfReturn. Reaching the
-                            // fifth poll (5 × userTimeOut) returns an empty string.
+                            // Reading continues until the text ends with EndOfReturn. A reply that
+                            // has not ended so after the fifth poll (5 × userTimeOut) gives an empty string.
                             do
                             {
                                 System.Threading.Thread.Sleep(this.userTimeOut);
@@ -247,7 +248,7 @@ namespace Alleza.Remote
                                     str += this.GetDecodedString(this.sp.ReadExisting());
                                 }
                             } while ((str == null || str.EndsWith(this.EndOfReturn) == false) && check < 5);
-                            if (check == 5)
+                            if (str == null || str.EndsWith(this.EndOfReturn) == false)
                                 str = string.Empty;
                         }
                     }

@@ -701,9 +701,9 @@ namespace Alleza.Remote
             {
                 // The reply field after the space must have three ';'-separated parts, and the
                 // register value is the third, parsed as hex. A non-hex value throws, since there
-                // is no catch here.
+                // is no catch here. The last field is the empty piece after '\r'.
                 ss = msg.Split(' ', '\r');
-                if (ss.Length == 2)
+                if (ss.Length == 3)
                 {
                     token = ss[1].Split(';');
                     if (token.Length == 3)

@@ -359,6 +359,9 @@ namespace Alleza.Remote.Konica
                     default:
                         throw new ArgumentException();
                 }
+                // The device answers SPMS with one line; it is read here so that the next query
+                // gets its own reply.
+                ReadLine();
             }
         }
 
