@@ -3,7 +3,6 @@ using System.Collections;
 using System.ComponentModel;
 using Alleza.Remote;
 using Alleza.Remote.Konica;
-using Alleza.Remote.nVision;
 
 namespace Alleza.CCM
 {

@@ -2,7 +2,6 @@ using System;
 using Alleza.Remote;
 using Alleza.Remote.Konica;
 using System.ComponentModel;
-using Alleza.Remote.nVision;
 using Alleza.util;
 
 namespace Alleza.CCM
