@@ -103,7 +103,7 @@ namespace Alleza.Nup
 		#region http
 		[Category("HTTP"),
 		Description("압축 패키지를 받아 오는 서버의 주소를 표시합니다.")]
-		string mWebServerAddr = "http://updates.example/";
+		string mWebServerAddr = System.Configuration.ConfigurationManager.AppSettings["WebServerAddr"] ?? "http://updates.example/";
 		public string WebServerAddr
 		{
 			get 
@@ -590,12 +590,12 @@ namespace Alleza.Nup
 					return null;
 				}
 
-				// When the exact id is missing, the third character is replaced by '0' to '9' and
-				// then by ':' to '?' (k 10 to 15), and the search stops at the first match. The id
-				// must be at least three characters long.
+				// When the exact id is missing, the third character (the version nibble) is replaced
+				// by '0' to '9' and then by 'A' to 'F', and the search stops at the first match. The
+				// id must be at least three characters long.
 				for(int k = 0;k < 16 && iterTap.Count == 0;k++)
 				{
-					cTapID[2] = (char)(k + 0x30);
+					cTapID[2] = (char)(k < 10 ? k + 0x30 : k - 10 + 'A');
 					string cMaskTapId = new string(cTapID);
 
 					iterTap = navigator.Select(this.TAPXmlHeader + "[@id='" + cMaskTapId + "']");
@@ -929,11 +929,10 @@ namespace Alleza.Nup
 						
 						}
 						XPathNodeIterator noteIter = navigator.Select(this.PackageXmlHeader + "[@release='" + packages.Package.release + "']/NOTE");
-						// This reads a note version from the file iterator after its loop has
-						// ended, not from a NOTE element.
+						noteIter.MoveNext();
 						packages.Note.name = noteIter.Current.GetAttribute("name","");
 
-						tmpstr = filepathIter.Current.GetAttribute("version","").Split(new char [] {'.'},StringSplitOptions.RemoveEmptyEntries);
+						tmpstr = noteIter.Current.GetAttribute("version","").Split(new char [] {'.'},StringSplitOptions.RemoveEmptyEntries);
 						if(tmpstr.Length < 2)
 						{
 							return packages.Package.target.ToString() + "-->" + packages.Package.release.ToString() + "--> Version number is not valid, ex) xx.xx.xx.xx";

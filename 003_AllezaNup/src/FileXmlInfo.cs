@@ -80,6 +80,15 @@ namespace Alleza.Nup
 
 		public bool update = false;
 
+		/// <summary>
+		/// What CompareVesion returns when no detected version is given: the file is always
+		/// programmed.
+		/// </summary>
+		public static class Difference
+		{
+			public const byte ALWAYSUPDATE = 99;
+		}
+
 		public string EXT
 		{
 			get

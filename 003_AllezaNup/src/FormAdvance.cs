@@ -16,6 +16,7 @@ using System.Net;
 using FTD2XX_NET; 
 using Alleza;
 using Alleza.ThreadSafe;
+using Alleza.util.ANSI;
 using Alleza.UILibrary;
 
 namespace Alleza.Nup
@@ -167,7 +168,7 @@ namespace Alleza.Nup
         #region 상수
         public ArgumentObj ArgObj = new ArgumentObj();
         public ConfigXml mConfig = new ConfigXml();
-        public ParseANSI serialinterface = new ParseANSI();
+        public SerialInterface serialinterface = new SerialInterface();
         public bool detailenable = true;
         public int previouslenght;
 
@@ -666,11 +667,11 @@ namespace Alleza.Nup
                             DisplayStatus(0, string.Format("Success...Update date:{0}\n\r", date), LogLevels.DebugSave);
                         }
 
-                        if ((state = DownloadFilefromSelrerex(mConfig.SymetixModelXmlName, "U=velvito&C=M")) != DownloadErrors.OK)
+                        if ((state = DownloadFilefromSelrerex(mConfig.MarsahllModelXmlName, "U=velvito&C=M")) != DownloadErrors.OK)
                             return (state);
                         else
                         {
-                            tempXmlDBDoc.Load(mConfig.DefaultXmlPath + mConfig.SymetixModelXmlName);
+                            tempXmlDBDoc.Load(mConfig.DefaultXmlPath + mConfig.MarsahllModelXmlName);
                             date = tempXmlDBDoc.DocumentElement.CreateNavigator().Select("/DOC").Current.GetAttribute("date", "");
                             DisplayStatus(0, string.Format("Success...Update date:{0}\n\r", date), LogLevels.DebugSave);
                         }
@@ -689,6 +690,15 @@ namespace Alleza.Nup
                         else
                         {
                             tempXmlDBDoc.Load(mConfig.DefaultXmlPath + mConfig.DravonixModelXmlName);
+                            date = tempXmlDBDoc.DocumentElement.CreateNavigator().Select("/DOC").Current.GetAttribute("date", "");
+                            DisplayStatus(0, string.Format("Success...Update date:{0}\n\r", date), LogLevels.DebugSave);
+                        }
+
+                        if ((state = DownloadFilefromSelrerex(mConfig.IxrinoModelXmlName, "U=ixrino&C=M")) != DownloadErrors.OK)
+                            return (state);
+                        else
+                        {
+                            tempXmlDBDoc.Load(mConfig.DefaultXmlPath + mConfig.IxrinoModelXmlName);
                             date = tempXmlDBDoc.DocumentElement.CreateNavigator().Select("/DOC").Current.GetAttribute("date", "");
                             DisplayStatus(0, string.Format("Success...Update date:{0}\n\r", date), LogLevels.DebugSave);
                         }
@@ -843,7 +853,7 @@ namespace Alleza.Nup
                                 "ready",
                                 "Unknown",
                                 "Unknown",
-                                "Forced to program",
+                                strfilenames, 0,
                                 true
                                 );
                     row_num++;
@@ -2114,7 +2124,7 @@ namespace Alleza.Nup
                     if(serialinterface.ModelName != null)
                     {
                         PackagesInfo target01 = (PackagesInfo)mConfig.mPackageList[serialinterface.ModelName];
-                        target01.FileList.RemoveAt(dgvInformation.SelectedRows[0].Index);
+                        target01.FileList.RemoveAt(0);
                         dgvInformation.Rows.RemoveAt(0);
                     }
                     else
@@ -2498,7 +2508,7 @@ namespace Alleza.Nup
             mConfig.mXmlDBDoc.Load(mConfig.DefaultXmlPath + mConfig.ReleaseXmlName);
             XmlNode root = mConfig.mXmlDBDoc.DocumentElement;
             System.Xml.XPath.XPathNavigator nav = root.CreateNavigator();
-            string releaseHeader = mConfig.ReleaseXmlHeader + "[@version='" + comboBoxVersion.SelectedItem + "']";
+            string releaseHeader = mConfig.ReleaseXmlHeader + "[@version='" + comboBoxVersion.SelectedItem.ToString().Split(' ').Last() + "']";
             System.Xml.XPath.XPathNodeIterator nodes = nav.Select(releaseHeader);
             if (nodes == null || nodes.Count == 0)
             {
@@ -3213,7 +3223,7 @@ namespace Alleza.Nup
                                     break;
                                 case OemOptions.velvito:
                                     serialinterface.ModelName = this.serialinterface.FindeModelName_m1(
-                                        mConfig.DefaultXmlPath + mConfig.SymetixModelXmlName, mConfig.mModelList
+                                        mConfig.DefaultXmlPath + mConfig.MarsahllModelXmlName, mConfig.mModelList
                                     );
                                     ArgObj.modelSelections = serialinterface.ModelName != null ? ArgumentObj.ModelSelections.DiagSelection : ArgumentObj.ModelSelections.NeedManualSelection;
                                     break;
@@ -3418,13 +3428,13 @@ namespace Alleza.Nup
                 ParseCommand(cmd.Length, cmd);
                 System.Windows.Forms.MessageBox.Show("Read back is completed");
             }
-            if (ArgObj.TargetMCU == "xc6slx25t3csg324c.loader.bit")
+            else if (ArgObj.TargetMCU == "xc6slx25t3csg324c.loader.bit")
             {
                 string cmd = "set xc3sprog -c ftdi -p 4 -I \"" + mConfig.DefaultXmlPath + ArgObj.TargetMCU + "\" \"" + ArgObj.FileName + "|R|0|BIT\"";
                 ParseCommand(cmd.Length, cmd);
                 System.Windows.Forms.MessageBox.Show("Read back is completed");
             }
-            if (ArgObj.TargetMCU == "xc6slx150t3fgg676c.loader.bit")
+            else if (ArgObj.TargetMCU == "xc6slx150t3fgg676c.loader.bit")
             {
                 string cmd = "set xc3sprog -c ftdi -p 0 -I \"" + mConfig.DefaultXmlPath + ArgObj.TargetMCU + "\" \"" + ArgObj.FileName + "|R|0|BIT\"";
                 ParseCommand(cmd.Length, cmd);

@@ -16,10 +16,10 @@ using System.IO;
 using System.Xml;
 using System.Xml.XPath;
 using FTD2XX_NET;
-using BasicFTD2XX;
 using Alleza.UILibrary;
 using Alleza;
 using Alleza.ThreadSafe;
+using Alleza.util.ANSI;
 
 
 
@@ -92,7 +92,7 @@ namespace Alleza.Nup
         private bool        IsRun = false;
         public ArgumentObj  ArgObj = new ArgumentObj();
         public ConfigXml    mConfig = new ConfigXml();
-        public ParseANSI    serialinterface = new ParseANSI();
+        public SerialInterface    serialinterface = new SerialInterface();
         public bool         detailenable = true;
         private static bool FirstIssued;
         private bool        IsAttached;
@@ -526,6 +526,7 @@ namespace Alleza.Nup
             this.dgvInformation.RowTemplate.DefaultCellStyle.SelectionBackColor = System.Drawing.Color.RoyalBlue;
             this.dgvInformation.RowTemplate.Height = 23;
             this.dgvInformation.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
+            this.dgvInformation.UserDeletingRow += new System.Windows.Forms.DataGridViewRowCancelEventHandler(this.dgvInformation_UserDeletingRow);
             // 
             // ColSTATUS
             // 
@@ -661,6 +662,8 @@ namespace Alleza.Nup
             this.shellControl1.ShellTextBackColor = System.Drawing.Color.Black;
             this.shellControl1.ShellTextFont = new System.Drawing.Font("바탕체", 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(129)));
             this.shellControl1.ShellTextForeColor = System.Drawing.Color.WhiteSmoke;
+            this.shellControl1.CommandEntered += new Alleza.UILibrary.EventCommandEntered(this.shellControl1_CommandEntered);
+            ((System.Windows.Forms.UserControl)this.shellControl1).Load += new System.EventHandler(this.shellControl1_Load);
             // 
             // rtbLog
             // 
@@ -672,6 +675,9 @@ namespace Alleza.Nup
             this.rtbLog.ForeColor = System.Drawing.Color.WhiteSmoke;
             this.rtbLog.Name = "rtbLog";
             this.rtbLog.ReadOnly = true;
+            this.rtbLog.PreviewKeyDown += new System.Windows.Forms.PreviewKeyDownEventHandler(this.rtbLog_PreviewKeyDown);
+            this.rtbLog.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.mViewLogText_KeyPress);
+            this.rtbLog.TextChanged += new System.EventHandler(this.rtbLog_TextChanged);
             // 
             // panel1
             // 
@@ -865,6 +871,7 @@ namespace Alleza.Nup
             this.propertyGridNup.Name = "propertyGridNup";
             this.propertyGridNup.ViewBackColor = System.Drawing.Color.Black;
             this.propertyGridNup.ViewForeColor = System.Drawing.Color.White;
+            this.propertyGridNup.PropertyValueChanged += new System.Windows.Forms.PropertyValueChangedEventHandler(this.propertyGridNup_PropertyValueChanged);
             // 
             // bttnVersion
             // 
@@ -879,6 +886,7 @@ namespace Alleza.Nup
             this.bttnVersion.Name = "bttnVersion";
             this.bttnVersion.UseCompatibleTextRendering = true;
             this.bttnVersion.UseVisualStyleBackColor = false;
+            this.bttnVersion.Click += new System.EventHandler(this.bttnVersion_Click);
             // 
             // BottomToolStripPanel
             // 
@@ -1034,6 +1042,11 @@ namespace Alleza.Nup
             // backgroundWorker_x3csprog
             // 
             this.backgroundWorker_x3csprog.DoWork += new System.ComponentModel.DoWorkEventHandler(this.backgroundWorker_x3csprog_DoWork);
+            // 
+            // backgroundWorker_Read
+            // 
+            this.backgroundWorker_Read.DoWork += new System.ComponentModel.DoWorkEventHandler(this.backgroundWorker_Read_DoWork);
+            this.backgroundWorker_Read.RunWorkerCompleted += new System.ComponentModel.RunWorkerCompletedEventHandler(this.backgroundWorker_Read_RunWorkerCompleted);
             // 
             // backgroundWorker_Detect
             // 
@@ -1400,6 +1413,16 @@ namespace Alleza.Nup
                         updateDate = xmlDoc.DocumentElement.CreateNavigator().Select("/DOC").Current.GetAttribute("date", "");
                         DisplayStatus(0, string.Format("Success...Update date:{0}\n\r", updateDate), LogLevels.DebugSave);
 
+                        if ((ret = DownloadFilefromSelrerex(
+                            mConfig.IxrinoModelXmlName,
+                            "U=ixrino&C=M")) != DownloadErrors.OK)
+                        {
+                            return ret;
+                        }
+                        xmlDoc.Load(mConfig.DefaultXmlPath + mConfig.IxrinoModelXmlName);
+                        updateDate = xmlDoc.DocumentElement.CreateNavigator().Select("/DOC").Current.GetAttribute("date", "");
+                        DisplayStatus(0, string.Format("Success...Update date:{0}\n\r", updateDate), LogLevels.DebugSave);
+
                         break;
                     default:
                         if ((ret = DownloadFilefromSelrerex(
@@ -1514,7 +1537,7 @@ namespace Alleza.Nup
                         chipname = "None";
                     }
                     string exte = filename[filename.Count() - 1];
-                    dgvInformation.Rows.Add(0, strfilenames, chipname, exte, "ready", "Unknown","Unknown","Forced to program",true);
+                    dgvInformation.Rows.Add(0, strfilenames, chipname, exte, "ready", "Unknown","Unknown",strfilenames, 0,true);
                     count++;
                 }
             }
@@ -2436,7 +2459,7 @@ namespace Alleza.Nup
                     {
 
                         PackagesInfo packageinfo = (PackagesInfo)mConfig.mPackageList[serialinterface.ModelName];
-                        packageinfo.FileList.RemoveAt(dgvInformation.SelectedRows[0].Index);
+                        packageinfo.FileList.RemoveAt(0);
                         dgvInformation.Rows.RemoveAt(0);
                     }
                     else
@@ -2782,7 +2805,7 @@ namespace Alleza.Nup
             mConfig.mXmlDBDoc.Load(mConfig.DefaultXmlPath + mConfig.ReleaseXmlName);
             XmlNode xmlDocElement = mConfig.mXmlDBDoc.DocumentElement;
             XPathNavigator root = xmlDocElement.CreateNavigator();
-            XPathNodeIterator nodes = root.Select(mConfig.ReleaseXmlHeader + "[@version='" + comboBoxVersion.SelectedItem + "']");
+            XPathNodeIterator nodes = root.Select(mConfig.ReleaseXmlHeader + "[@version='" + comboBoxVersion.SelectedItem.ToString().Split(' ').Last() + "']");
             if (nodes == null || nodes.Count == 0)
             {
                 mConfig.mXmlDBDoc = null;
@@ -3610,7 +3633,7 @@ namespace Alleza.Nup
             #endregion
 
             #region xc6slx25t3csg324c.loader.bit
-            if (ArgObj.TargetMCU == "xc6slx25t3csg324c.loader.bit")
+            else if (ArgObj.TargetMCU == "xc6slx25t3csg324c.loader.bit")
             {
                 str = "set xc3sprog -c ftdi -p 4 -I \"" + mConfig.DefaultXmlPath + ArgObj.TargetMCU + "\" \"" + ArgObj.FileName + "|R|0|BIT\"";
                 ParseCommand(str.Length, str);
@@ -3618,7 +3641,7 @@ namespace Alleza.Nup
             }
             #endregion
             #region xc6slx150t3fgg676c.loader.bit
-            if (ArgObj.TargetMCU == "xc6slx150t3fgg676c.loader.bit")
+            else if (ArgObj.TargetMCU == "xc6slx150t3fgg676c.loader.bit")
             {
                 str = "set xc3sprog -c ftdi -p 0 -I \"" + mConfig.DefaultXmlPath + ArgObj.TargetMCU + "\" \"" + ArgObj.FileName + "|R|0|BIT\"";
                 ParseCommand(str.Length, str);

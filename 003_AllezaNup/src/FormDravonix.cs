@@ -5,7 +5,6 @@ using System.Linq;
 using System.Net;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
-using Alleza.MacroLibrary;
 using Alleza.UILibrary;
 using System.Xml;
 using System.Xml.XPath;
@@ -18,6 +17,7 @@ using System.Threading;
 using System.Net.NetworkInformation;
 using System.Diagnostics;
 using Alleza.ThreadSafe;
+using Alleza.util.ANSI;
 
 
 namespace Alleza.Nup
@@ -36,7 +36,7 @@ namespace Alleza.Nup
         private Boolean IsAttached;
         private DateTime ReferenceStartTime;
         public StreamWriter mErrorReport;
-        public ParseANSI serialinterface = new ParseANSI();
+        public SerialInterface serialinterface = new SerialInterface();
         private CallBackPrintLogForDll mPrintLogForDLL;
         private CallBackPrintLogForWriteFlash mPrintLogForWriteFlash;
         private Thread mTerminalthread;
@@ -393,6 +393,15 @@ namespace Alleza.Nup
                                     DisplayStatus(0, string.Format("Success...Update date:{0}\n\r", msgDefinedDate), LogLevels.DebugSave);
                                 }
                                 else return err;
+
+                                if ((err = DownloadFilefromSelrerex(mConfig.IxrinoModelXmlName, "U=ixrino&C=M")) == 0)
+                                {
+                                    tempDoc.Load(mConfig.DefaultXmlPath + mConfig.IxrinoModelXmlName);
+                                    msgDefinedDate = tempDoc.DocumentElement.CreateNavigator().Select("/DOC").Current.GetAttribute("date", "");
+
+                                    DisplayStatus(0, string.Format("Success...Update date:{0}\n\r", msgDefinedDate), LogLevels.DebugSave);
+                                }
+                                else return err;
                             }
                             else return err;
                             break;
@@ -500,7 +509,7 @@ namespace Alleza.Nup
                     if (strfilename[strfilename.Count() - 1].CompareTo("xsvf") == 0) chipname = "None";
                     else chipname = "None";
                     string ext = strfilename[strfilename.Count() - 1];
-                    dgvInformation.Rows.Add(0, filename, chipname, ext, "ready", "Unknown", "Unknown", "Forced to program", true);
+                    dgvInformation.Rows.Add(0, filename, chipname, ext, "ready", "Unknown", "Unknown", filename, 0, true);
                     count++;
                 }
             }
@@ -1447,7 +1456,7 @@ namespace Alleza.Nup
                 if (serialinterface.ModelName != null)
                 {
                     PackagesInfo packages = (PackagesInfo)mConfig.mPackageList[serialinterface.ModelName];
-                    packages.FileList.RemoveAt(dgvInformation.SelectedRows[0].Index);
+                    packages.FileList.RemoveAt(0);
                     dgvInformation.Rows.RemoveAt(0);
                 }
                 else
@@ -1797,7 +1806,7 @@ namespace Alleza.Nup
         mConfig.mXmlDBDoc.XmlResolver = null;
         mConfig.mXmlDBDoc.Load(mConfig.DefaultXmlPath + mConfig.ReleaseXmlName);
         XPathNavigator rootNavigator = mConfig.mXmlDBDoc.DocumentElement.CreateNavigator();
-        XPathNodeIterator nodes = rootNavigator.Select(mConfig.ReleaseXmlHeader + "[@version='" + comboBoxVersion.SelectedItem + "']");
+        XPathNodeIterator nodes = rootNavigator.Select(mConfig.ReleaseXmlHeader + "[@version='" + comboBoxVersion.SelectedItem.ToString().Split(' ').Last() + "']");
         if (nodes == null || nodes.Count == 0)
         {
             mConfig.mXmlDBDoc = null;
@@ -2631,14 +2640,14 @@ namespace Alleza.Nup
 
             MessageBox.Show("Read back is completed");
         }
-        if (ArgObj.TargetMCU == ("xc6slx25t3csg324c.loader.bit"))
+        else if (ArgObj.TargetMCU == ("xc6slx25t3csg324c.loader.bit"))
         {
             String portname = "set xc3sprog -c ftdi -p 4 -I \"" + mConfig.DefaultXmlPath + ArgObj.TargetMCU + "\" \"" + ArgObj.FileName + "|R|0|BIT\"";
             ParseCommand(portname.Length, portname);
 
             MessageBox.Show("Read back is completed");
         }
-        if (ArgObj.TargetMCU == ("xc6slx150t3fgg676c.loader.bit"))
+        else if (ArgObj.TargetMCU == ("xc6slx150t3fgg676c.loader.bit"))
         {
             String portname = "set xc3sprog -c ftdi -p 0 -I \"" + mConfig.DefaultXmlPath + ArgObj.TargetMCU + "\" \"" + ArgObj.FileName + "|R|0|BIT\"";
             ParseCommand(portname.Length, portname);

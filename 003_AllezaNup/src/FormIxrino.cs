@@ -17,6 +17,7 @@ using System.ComponentModel;
 using Alleza;
 using Alleza.UILibrary;
 using Alleza.ThreadSafe;
+using Alleza.util.ANSI;
 using Alleza.Nup.Properties;
 #endregion
 
@@ -38,6 +39,7 @@ namespace Alleza.Nup
         private const string MODELVELVITOREMOTKEYNAME = "U=velvito&C=M";
         private const string MODELBOLANDREMOTKEYNAME = "U=ralrerio&C=M";
         private const string MODELORIONREMOTKEYNAME = "U=dravonix&C=M";
+        private const string MODELIXRINOREMOTKEYNAME = "U=ixrino&C=M";
         private const string DEVICEREMOTENAME = "deviceDB";
         private const string WEBQUERYSCRIPT = "GetXml.aspx?";
         private const string PACKAGEREMOTNAME = "C=R&T=";
@@ -120,7 +122,7 @@ namespace Alleza.Nup
 
         string helpText = null;
 
-        public ParseANSI serialinterface = new ParseANSI();
+        public SerialInterface serialinterface = new SerialInterface();
 
         public bool detailenable = true;
 
@@ -665,6 +667,15 @@ namespace Alleza.Nup
                         doc.Load((mConfig.DefaultXmlPath + mConfig.DravonixModelXmlName));
                         date = doc.DocumentElement.CreateNavigator().Select(PACKAGEROOT).Current.GetAttribute(DATEATTRIBUTE, NUPCONDITION);
                         DisplayStatus(0, String.Format("Success...Update date:{0}\n\r", date), LogLevels.DebugSave);
+
+                        // Download and display Ixrino model list
+                        if ((error = DownloadFilefromSelrerex(mConfig.IxrinoModelXmlName, MODELIXRINOREMOTKEYNAME)) != DownloadErrors.OK)
+                        {
+                            return error;
+                        }
+                        doc.Load((mConfig.DefaultXmlPath + mConfig.IxrinoModelXmlName));
+                        date = doc.DocumentElement.CreateNavigator().Select(PACKAGEROOT).Current.GetAttribute(DATEATTRIBUTE, NUPCONDITION);
+                        DisplayStatus(0, String.Format("Success...Update date:{0}\n\r", date), LogLevels.DebugSave);
                         break;
                     default:
                         if (((error = DownloadFilefromSelrerex(mConfig.ModelXmlName, UPOPTION + serialinterface.OEM + XMLNUPOPTION)) != DownloadErrors.OK))
@@ -788,7 +799,7 @@ namespace Alleza.Nup
                         detectedversion = "None";
                     }
                     string tempfileext = sfilename[sfilename.Count() - 1];
-                    dgvInformation.Rows.Add(0, filename, detectedversion, tempfileext, DEFAULTCODEV, DEFAULTNULLVERSION, DEFAULTNULLVERSION, "Forced to program", true);
+                    dgvInformation.Rows.Add(0, filename, detectedversion, tempfileext, DEFAULTCODEV, DEFAULTNULLVERSION, DEFAULTNULLVERSION, filename, 0, true);
                     fileNo++;
                 }
             }
@@ -1782,7 +1793,7 @@ namespace Alleza.Nup
                     if (serialinterface.ModelName != null)
                     {
                         PackagesInfo _package = (PackagesInfo)mConfig.mPackageList[serialinterface.ModelName];
-                        _package.FileList.RemoveAt(dgvInformation.SelectedRows[0].Index);
+                        _package.FileList.RemoveAt(0);
                         dgvInformation.Rows.RemoveAt(0);
                     }
                     else
@@ -2161,7 +2172,7 @@ namespace Alleza.Nup
             mConfig.mXmlDBDoc.Load(mConfig.DefaultXmlPath + mConfig.ReleaseXmlName);
             XmlNode root = mConfig.mXmlDBDoc.DocumentElement;
             XPathNavigator nav = root.CreateNavigator(); ;
-            XPathNodeIterator nodes = nav.Select(mConfig.ReleaseXmlHeader + "[@version='" + comboBoxVersion.SelectedItem + "']");
+            XPathNodeIterator nodes = nav.Select(mConfig.ReleaseXmlHeader + "[@version='" + comboBoxVersion.SelectedItem.ToString().Split(' ').Last() + "']");
             if (nodes == null || nodes.Count == 0)
             {
                 mConfig.mXmlDBDoc = null;
@@ -3030,7 +3041,7 @@ namespace Alleza.Nup
                 ParseCommand(commangString.Length, commangString);
                 MessageBox.Show("Read back is completed");
             }
-            if (ArgObj.TargetMCU == TARGETENAME_XC6SLX25)
+            else if (ArgObj.TargetMCU == TARGETENAME_XC6SLX25)
             {
                 string commangString = "set xc3sprog -c ftdi -p 4 -I " + "\"" + mConfig.DefaultXmlPath + ArgObj.TargetMCU + "\"" + " " + "\"" + ArgObj.FileName + "|R|0|BIT" + "\"";
 
@@ -3039,7 +3050,7 @@ namespace Alleza.Nup
                 MessageBox.Show("Read back is completed");
             }
 
-            if (ArgObj.TargetMCU == TARGETNAME_XC6_150)
+            else if (ArgObj.TargetMCU == TARGETNAME_XC6_150)
             {
                 string commangString = "set xc3sprog -c ftdi -p 0 -I " + "\"" + mConfig.DefaultXmlPath + ArgObj.TargetMCU + "\"" + " " + "\"" + ArgObj.FileName + "|R|0|BIT" + "\"";
 
@@ -3367,6 +3378,8 @@ namespace Alleza.Nup
             this.shellControl1.ShellTextBackColor = System.Drawing.Color.Black;
             this.shellControl1.ShellTextFont = new System.Drawing.Font("바탕체", 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(129)));
             this.shellControl1.ShellTextForeColor = System.Drawing.Color.WhiteSmoke;
+            this.shellControl1.CommandEntered += new Alleza.UILibrary.EventCommandEntered(this.shellControl1_CommandEntered);
+            ((System.Windows.Forms.UserControl)this.shellControl1).Load += new System.EventHandler(this.shellControl1_Load);
             // 
             // rtbLog
             // 
@@ -3378,6 +3391,9 @@ namespace Alleza.Nup
             this.rtbLog.ForeColor = System.Drawing.Color.WhiteSmoke;
             this.rtbLog.Name = "rtbLog";
             this.rtbLog.ReadOnly = true;
+            this.rtbLog.PreviewKeyDown += new System.Windows.Forms.PreviewKeyDownEventHandler(this.rtbLog_PreviewKeyDown);
+            this.rtbLog.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.mViewLogText_KeyPress);
+            this.rtbLog.TextChanged += new System.EventHandler(this.rtbLog_TextChanged);
             // 
             // dgvInformation
             // 
@@ -3439,6 +3455,7 @@ namespace Alleza.Nup
             this.dgvInformation.RowTemplate.DefaultCellStyle.SelectionBackColor = System.Drawing.Color.RoyalBlue;
             this.dgvInformation.RowTemplate.Height = 23;
             this.dgvInformation.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
+            this.dgvInformation.UserDeletingRow += new System.Windows.Forms.DataGridViewRowCancelEventHandler(this.dgvInformation_UserDeletingRow);
             // 
             // ColSTATUS
             // 
@@ -3710,6 +3727,7 @@ namespace Alleza.Nup
             this.propertyGridNup.Name = "propertyGridNup";
             this.propertyGridNup.ViewBackColor = System.Drawing.Color.Black;
             this.propertyGridNup.ViewForeColor = System.Drawing.Color.White;
+            this.propertyGridNup.PropertyValueChanged += new System.Windows.Forms.PropertyValueChangedEventHandler(this.propertyGridNup_PropertyValueChanged);
             // 
             // bttnVersion
             // 
@@ -3724,6 +3742,7 @@ namespace Alleza.Nup
             this.bttnVersion.Name = "bttnVersion";
             this.bttnVersion.UseCompatibleTextRendering = true;
             this.bttnVersion.UseVisualStyleBackColor = false;
+            this.bttnVersion.Click += new System.EventHandler(this.bttnVersion_Click);
             // 
             // BottomToolStripPanel
             // 
@@ -3879,6 +3898,11 @@ namespace Alleza.Nup
             // backgroundWorker_x3csprog
             // 
             this.backgroundWorker_x3csprog.DoWork += new System.ComponentModel.DoWorkEventHandler(this.backgroundWorker_x3csprog_DoWork);
+            // 
+            // backgroundWorker_Read
+            // 
+            this.backgroundWorker_Read.DoWork += new System.ComponentModel.DoWorkEventHandler(this.backgroundWorker_Read_DoWork);
+            this.backgroundWorker_Read.RunWorkerCompleted += new System.ComponentModel.RunWorkerCompletedEventHandler(this.backgroundWorker_Read_RunWorkerCompleted);
             // 
             // backgroundWorker_Detect
             // 

@@ -12,7 +12,7 @@ using System.Diagnostics;
 using System.Xml;
 using System.Net;
 using Alleza.ThreadSafe;
-using Alleza.OS;
+using Alleza.util.ANSI;
 
 namespace Alleza.Nup {
 
@@ -57,7 +57,7 @@ namespace Alleza.Nup {
 
 		public ArgumentObj ArgObj = new ArgumentObj();
 		public ConfigXml mConfig = new ConfigXml();
-		public ParseANSI serialinterface = new ParseANSI();
+		public SerialInterface serialinterface = new SerialInterface();
 		public bool detailenable = true;
 		private static bool FirstIssued;
 
@@ -382,10 +382,10 @@ namespace Alleza.Nup {
 								dbDoc.Load(mConfig.DefaultXmlPath + mConfig.ModelXmlName);
 								datestring = dbDoc.DocumentElement.CreateNavigator().Select("/DOC").Current.GetAttribute("date", "");
 								DisplayStatus(0, string.Format("Success...Update date:{0}\n\r", datestring), LogLevels.DebugSave);
-								if ((index = DownloadFilefromSelrerex(mConfig.SymetixModelXmlName, "U=velvito&C=M")) != DownloadErrors.OK) {
+								if ((index = DownloadFilefromSelrerex(mConfig.MarsahllModelXmlName, "U=velvito&C=M")) != DownloadErrors.OK) {
 									return index;
 								} else {
-									dbDoc.Load(mConfig.DefaultXmlPath + mConfig.SymetixModelXmlName);
+									dbDoc.Load(mConfig.DefaultXmlPath + mConfig.MarsahllModelXmlName);
 									datestring = dbDoc.DocumentElement.CreateNavigator().Select("/DOC").Current.GetAttribute("date", "");
 									DisplayStatus(0, string.Format("Success...Update date:{0}\n\r", datestring), LogLevels.DebugSave);
 									if ((index = DownloadFilefromSelrerex(mConfig.RalrerioModelXmlName, "U=ralrerio&C=M")) != DownloadErrors.OK) {
@@ -400,6 +400,13 @@ namespace Alleza.Nup {
 											dbDoc.Load(mConfig.DefaultXmlPath + mConfig.DravonixModelXmlName);
 											datestring = dbDoc.DocumentElement.CreateNavigator().Select("/DOC").Current.GetAttribute("date", "");
 											DisplayStatus(0, string.Format("Success...Update date:{0}\n\r", datestring), LogLevels.DebugSave);
+											if ((index = DownloadFilefromSelrerex(mConfig.IxrinoModelXmlName, "U=ixrino&C=M")) != DownloadErrors.OK) {
+												return index;
+											} else {
+												dbDoc.Load(mConfig.DefaultXmlPath + mConfig.IxrinoModelXmlName);
+												datestring = dbDoc.DocumentElement.CreateNavigator().Select("/DOC").Current.GetAttribute("date", "");
+												DisplayStatus(0, string.Format("Success...Update date:{0}\n\r", datestring), LogLevels.DebugSave);
+											}
 										}
 									}
 								}
@@ -513,7 +520,7 @@ namespace Alleza.Nup {
 					}
 					string filetype = strs[strs.Count() - 1];
 
-					dgvInformation.Rows.Add(new Object[] { 0, item, chipname, filetype, "ready", "Unknown", "Unknown", "Forced to program", true });
+					dgvInformation.Rows.Add(new Object[] { 0, item, chipname, filetype, "ready", "Unknown", "Unknown", item, 0, true });
 					index++;
 				}
 			}
@@ -1458,7 +1465,7 @@ namespace Alleza.Nup {
 				while (dgvInformation.Rows.Count > 0) {
 					if (serialinterface.ModelName != null) {
 						PackagesInfo tempPackageInfoList = (PackagesInfo)mConfig.mPackageList[serialinterface.ModelName];
-						tempPackageInfoList.FileList.RemoveAt(dgvInformation.SelectedRows[0].Index);
+						tempPackageInfoList.FileList.RemoveAt(0);
 						dgvInformation.Rows.RemoveAt(0);
 					} else {
 						dgvInformation.Rows.RemoveAt(0); 
@@ -1756,7 +1763,7 @@ namespace Alleza.Nup {
 
 			XmlNode _RootNode = this.mConfig.mXmlDBDoc.DocumentElement;
 			System.Xml.XPath.XPathNavigator _MainNavigator = _RootNode.CreateNavigator();
-			System.Xml.XPath.XPathNodeIterator _Nodes = _MainNavigator.Select(mConfig.ReleaseXmlHeader+ "[@version='" + this.comboBoxVersion.SelectedItem + "']");
+			System.Xml.XPath.XPathNodeIterator _Nodes = _MainNavigator.Select(mConfig.ReleaseXmlHeader+ "[@version='" + this.comboBoxVersion.SelectedItem.ToString().Split(' ').Last() + "']");
 
 			if (_Nodes == null || _Nodes.Count == 0) {
 				mConfig.mXmlDBDoc = null;
@@ -2402,7 +2409,7 @@ namespace Alleza.Nup {
 									ArgObj.modelSelections = serialinterface.ModelName != null ? ArgumentObj.ModelSelections.DiagSelection : ArgumentObj.ModelSelections.NeedManualSelection;
 									break;
 								case (OemOptions.velvito):
-									serialinterface.ModelName = serialinterface.FindeModelName_m1(mConfig.DefaultXmlPath + mConfig.SymetixModelXmlName, mConfig.mModelList);
+									serialinterface.ModelName = serialinterface.FindeModelName_m1(mConfig.DefaultXmlPath + mConfig.MarsahllModelXmlName, mConfig.mModelList);
 									ArgObj.modelSelections = serialinterface.ModelName != null ? ArgumentObj.ModelSelections.DiagSelection : ArgumentObj.ModelSelections.NeedManualSelection;
 									break;
 								case (OemOptions.dormelor):

@@ -282,6 +282,8 @@ namespace Alleza.Nup
             this.shellControl1.ShellTextBackColor = System.Drawing.Color.Black;
             this.shellControl1.ShellTextFont = new System.Drawing.Font("바탕체", 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(129)));
             this.shellControl1.ShellTextForeColor = System.Drawing.Color.WhiteSmoke;
+            this.shellControl1.CommandEntered += new Alleza.UILibrary.EventCommandEntered(this.shellControl1_CommandEntered);
+            ((System.Windows.Forms.UserControl)this.shellControl1).Load += new System.EventHandler(this.shellControl1_Load);
             // 
             // rtbLog
             // 
@@ -293,6 +295,9 @@ namespace Alleza.Nup
             this.rtbLog.ForeColor = System.Drawing.Color.WhiteSmoke;
             this.rtbLog.Name = "rtbLog";
             this.rtbLog.ReadOnly = true;
+            this.rtbLog.PreviewKeyDown += new System.Windows.Forms.PreviewKeyDownEventHandler(this.rtbLog_PreviewKeyDown);
+            this.rtbLog.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.mViewLogText_KeyPress);
+            this.rtbLog.TextChanged += new System.EventHandler(this.rtbLog_TextChanged);
             // 
             // dgvInformation
             // 
@@ -354,6 +359,7 @@ namespace Alleza.Nup
             this.dgvInformation.RowTemplate.DefaultCellStyle.SelectionBackColor = System.Drawing.Color.RoyalBlue;
             this.dgvInformation.RowTemplate.Height = 23;
             this.dgvInformation.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
+            this.dgvInformation.UserDeletingRow += new System.Windows.Forms.DataGridViewRowCancelEventHandler(this.dgvInformation_UserDeletingRow);
             // 
             // ColSTATUS
             // 
@@ -625,6 +631,7 @@ namespace Alleza.Nup
             this.propertyGridNup.Name = "propertyGridNup";
             this.propertyGridNup.ViewBackColor = System.Drawing.Color.Black;
             this.propertyGridNup.ViewForeColor = System.Drawing.Color.White;
+            this.propertyGridNup.PropertyValueChanged += new System.Windows.Forms.PropertyValueChangedEventHandler(this.propertyGridNup_PropertyValueChanged);
             // 
             // bttnVersion
             // 
@@ -639,6 +646,7 @@ namespace Alleza.Nup
             this.bttnVersion.Name = "bttnVersion";
             this.bttnVersion.UseCompatibleTextRendering = true;
             this.bttnVersion.UseVisualStyleBackColor = false;
+            this.bttnVersion.Click += new System.EventHandler(this.bttnVersion_Click);
             // 
             // BottomToolStripPanel
             // 
@@ -794,6 +802,11 @@ namespace Alleza.Nup
             // backgroundWorker_x3csprog
             // 
             this.backgroundWorker_x3csprog.DoWork += new System.ComponentModel.DoWorkEventHandler(this.backgroundWorker_x3csprog_DoWork);
+            // 
+            // backgroundWorker_Read
+            // 
+            this.backgroundWorker_Read.DoWork += new System.ComponentModel.DoWorkEventHandler(this.backgroundWorker_Read_DoWork);
+            this.backgroundWorker_Read.RunWorkerCompleted += new System.ComponentModel.RunWorkerCompletedEventHandler(this.backgroundWorker_Read_RunWorkerCompleted);
             // 
             // backgroundWorker_Detect
             // 

@@ -13,6 +13,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.Xml.XPath;
 using Alleza.ThreadSafe;
+using Alleza.util.ANSI;
 
 namespace Alleza.Nup
 {
@@ -56,7 +57,7 @@ namespace Alleza.Nup
 
         private string selectedPackage;
         public StreamWriter mErrorReport;
-        public ParseANSI serialinterface = new ParseANSI();
+        public SerialInterface serialinterface = new SerialInterface();
         public bool detailenable = true;
 
         private string helpText;
@@ -371,9 +372,9 @@ namespace Alleza.Nup
                     //
                     // Download model xml for OEM series
                     //
-                    if ((err = DownloadFilefromSelrerex(mConfig.SymetixModelXmlName, "U=velvito&C=M")) != DownloadErrors.OK)
+                    if ((err = DownloadFilefromSelrerex(mConfig.MarsahllModelXmlName, "U=velvito&C=M")) != DownloadErrors.OK)
                         return err;
-                    doc.Load(mConfig.DefaultXmlPath + mConfig.SymetixModelXmlName);
+                    doc.Load(mConfig.DefaultXmlPath + mConfig.MarsahllModelXmlName);
                     date = doc.DocumentElement.CreateNavigator().Select("/DOC").Current.GetAttribute("date", "");
                     DisplayStatus(0, string.Format("Success...Update date:{0}\n\r", date), LogLevels.DebugSave);
 
@@ -386,6 +387,12 @@ namespace Alleza.Nup
                     if ((err = DownloadFilefromSelrerex(mConfig.DravonixModelXmlName, "U=dravonix&C=M")) != DownloadErrors.OK)
                         return err;
                     doc.Load(mConfig.DefaultXmlPath + mConfig.DravonixModelXmlName);
+                    date = doc.DocumentElement.CreateNavigator().Select("/DOC").Current.GetAttribute("date", "");
+                    DisplayStatus(0, string.Format("Success...Update date:{0}\n\r", date), LogLevels.DebugSave);
+
+                    if ((err = DownloadFilefromSelrerex(mConfig.IxrinoModelXmlName, "U=ixrino&C=M")) != DownloadErrors.OK)
+                        return err;
+                    doc.Load(mConfig.DefaultXmlPath + mConfig.IxrinoModelXmlName);
                     date = doc.DocumentElement.CreateNavigator().Select("/DOC").Current.GetAttribute("date", "");
                     DisplayStatus(0, string.Format("Success...Update date:{0}\n\r", date), LogLevels.DebugSave);
                 }
@@ -506,7 +513,7 @@ namespace Alleza.Nup
 					}
 
 					string ext = s[s.Count() - 1];
-                    dgvInformation.Rows.Add(0, file, extname, ext, "ready", "Unknown", "Unknown", "Forced to program", true);
+                    dgvInformation.Rows.Add(0, file, extname, ext, "ready", "Unknown", "Unknown", file, 0, true);
                     count++;
 				}
 			}
@@ -1505,7 +1512,7 @@ namespace Alleza.Nup
                     if (serialinterface.ModelName != null)
                     {
                         PackagesInfo tempPackageInfo = (PackagesInfo)mConfig.mPackageList[serialinterface.ModelName];
-                        tempPackageInfo.FileList.RemoveAt(dgvInformation.SelectedRows[0].Index);
+                        tempPackageInfo.FileList.RemoveAt(0);
                         dgvInformation.Rows.RemoveAt(0);
                     }
                     else
@@ -1838,7 +1845,7 @@ namespace Alleza.Nup
             mConfig.mXmlDBDoc.Load(mConfig.DefaultXmlPath + mConfig.ReleaseXmlName);
             XmlNode node = mConfig.mXmlDBDoc.DocumentElement;
             XPathNavigator navigator = node.CreateNavigator();
-            XPathNodeIterator nodes = navigator.Select(mConfig.ReleaseXmlHeader + "[@version='" + comboBoxVersion.SelectedItem + "']");
+            XPathNodeIterator nodes = navigator.Select(mConfig.ReleaseXmlHeader + "[@version='" + comboBoxVersion.SelectedItem.ToString().Split(' ').Last() + "']");
             if ((nodes == null) || (nodes.Count == 0))
             {
                 mConfig.mXmlDBDoc = null;
@@ -2460,7 +2467,7 @@ namespace Alleza.Nup
                                 ArgObj.modelSelections = serialinterface.ModelName == null ? ArgumentObj.ModelSelections.NeedManualSelection : ArgumentObj.ModelSelections.DiagSelection;
                                 break;
                             case OemOptions.velvito:
-                                serialinterface.ModelName = serialinterface.FindeModelName_m1(mConfig.DefaultXmlPath + mConfig.SymetixModelXmlName, mConfig.mModelList);
+                                serialinterface.ModelName = serialinterface.FindeModelName_m1(mConfig.DefaultXmlPath + mConfig.MarsahllModelXmlName, mConfig.mModelList);
                                 ArgObj.modelSelections = serialinterface.ModelName == null ? ArgumentObj.ModelSelections.NeedManualSelection : ArgumentObj.ModelSelections.DiagSelection;
                                 break;
                             default:

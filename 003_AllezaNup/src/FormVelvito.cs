@@ -15,6 +15,7 @@ using System.ComponentModel;
 using FTD2XX_NET;
 using System.Threading;
 using Alleza.ThreadSafe;
+using Alleza.util.ANSI;
 
 namespace Alleza.Nup
 {
@@ -89,7 +90,7 @@ namespace Alleza.Nup
         #region Variables
         public ArgumentObj ArgObj = new ArgumentObj();
         public ConfigXml mConfig = new ConfigXml();
-        public ParseANSI serialinterface = new ParseANSI();
+        public SerialInterface serialinterface = new SerialInterface();
         public bool detailenable = true;
         bool IsRun = false;
 
@@ -337,6 +338,8 @@ namespace Alleza.Nup
             this.shellControl1.ShellTextBackColor = System.Drawing.Color.Black;
             this.shellControl1.ShellTextFont = new System.Drawing.Font("바탕체", 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(129)));
             this.shellControl1.ShellTextForeColor = System.Drawing.Color.WhiteSmoke;
+            this.shellControl1.CommandEntered += new Alleza.UILibrary.EventCommandEntered(this.shellControl1_CommandEntered);
+            ((System.Windows.Forms.UserControl)this.shellControl1).Load += new System.EventHandler(this.shellControl1_Load);
             // 
             // rtbLog
             // 
@@ -348,6 +351,9 @@ namespace Alleza.Nup
             this.rtbLog.ForeColor = System.Drawing.Color.WhiteSmoke;
             this.rtbLog.Name = "rtbLog";
             this.rtbLog.ReadOnly = true;
+            this.rtbLog.PreviewKeyDown += new System.Windows.Forms.PreviewKeyDownEventHandler(this.rtbLog_PreviewKeyDown);
+            this.rtbLog.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.mViewLogText_KeyPress);
+            this.rtbLog.TextChanged += new System.EventHandler(this.rtbLog_TextChanged);
             // 
             // dgvInformation
             // 
@@ -409,6 +415,7 @@ namespace Alleza.Nup
             this.dgvInformation.RowTemplate.DefaultCellStyle.SelectionBackColor = System.Drawing.Color.RoyalBlue;
             this.dgvInformation.RowTemplate.Height = 23;
             this.dgvInformation.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
+            this.dgvInformation.UserDeletingRow += new System.Windows.Forms.DataGridViewRowCancelEventHandler(this.dgvInformation_UserDeletingRow);
             // 
             // ColSTATUS
             // 
@@ -688,6 +695,7 @@ namespace Alleza.Nup
             this.propertyGridNup.Name = "propertyGridNup";
             this.propertyGridNup.ViewBackColor = System.Drawing.Color.Black;
             this.propertyGridNup.ViewForeColor = System.Drawing.Color.White;
+            this.propertyGridNup.PropertyValueChanged += new System.Windows.Forms.PropertyValueChangedEventHandler(this.propertyGridNup_PropertyValueChanged);
             // 
             // bttnVersion
             // 
@@ -702,6 +710,7 @@ namespace Alleza.Nup
             this.bttnVersion.Name = "bttnVersion";
             this.bttnVersion.UseCompatibleTextRendering = true;
             this.bttnVersion.UseVisualStyleBackColor = false;
+            this.bttnVersion.Click += new System.EventHandler(this.bttnVersion_Click);
             // 
             // BottomToolStripPanel
             // 
@@ -857,6 +866,11 @@ namespace Alleza.Nup
             // backgroundWorker_x3csprog
             // 
             this.backgroundWorker_x3csprog.DoWork += new System.ComponentModel.DoWorkEventHandler(this.backgroundWorker_x3csprog_DoWork);
+            // 
+            // backgroundWorker_Read
+            // 
+            this.backgroundWorker_Read.DoWork += new System.ComponentModel.DoWorkEventHandler(this.backgroundWorker_Read_DoWork);
+            this.backgroundWorker_Read.RunWorkerCompleted += new System.ComponentModel.RunWorkerCompletedEventHandler(this.backgroundWorker_Read_RunWorkerCompleted);
             // 
             // backgroundWorker_Detect
             // 
@@ -1224,9 +1238,9 @@ namespace Alleza.Nup
                         xmldoc.Load(mConfig.DefaultXmlPath + mConfig.ModelXmlName);
                         date = xmldoc.DocumentElement.CreateNavigator().Select("/DOC").Current.GetAttribute("date", "");
                         DisplayStatus(0, String.Format("Success...Update date:{0}\n\r", date), LogLevels.DebugSave);
-                        if ((err = DownloadFilefromSelrerex(mConfig.SymetixModelXmlName, "U=velvito&C=M")) != DownloadErrors.OK) 
+                        if ((err = DownloadFilefromSelrerex(mConfig.MarsahllModelXmlName, "U=velvito&C=M")) != DownloadErrors.OK) 
                             return err;
-                        xmldoc.Load(mConfig.DefaultXmlPath + mConfig.SymetixModelXmlName);
+                        xmldoc.Load(mConfig.DefaultXmlPath + mConfig.MarsahllModelXmlName);
                         date = xmldoc.DocumentElement.CreateNavigator().Select("/DOC").Current.GetAttribute("date", "");
                         DisplayStatus(0, String.Format("Success...Update date:{0}\n\r", date), LogLevels.DebugSave);
                         if ((err = DownloadFilefromSelrerex(mConfig.RalrerioModelXmlName, "U=ralrerio&C=M")) != DownloadErrors.OK) 
@@ -1237,6 +1251,11 @@ namespace Alleza.Nup
                         if ((err = DownloadFilefromSelrerex(mConfig.DravonixModelXmlName, "U=dravonix&C=M")) != DownloadErrors.OK)
                             return err;
                         xmldoc.Load(mConfig.DefaultXmlPath + mConfig.DravonixModelXmlName);
+                        date = xmldoc.DocumentElement.CreateNavigator().Select("/DOC").Current.GetAttribute("date", "");
+                        DisplayStatus(0, String.Format("Success...Update date:{0}\n\r", date), LogLevels.DebugSave);
+                        if ((err = DownloadFilefromSelrerex(mConfig.IxrinoModelXmlName, "U=ixrino&C=M")) != DownloadErrors.OK)
+                            return err;
+                        xmldoc.Load(mConfig.DefaultXmlPath + mConfig.IxrinoModelXmlName);
                         date = xmldoc.DocumentElement.CreateNavigator().Select("/DOC").Current.GetAttribute("date", "");
                         DisplayStatus(0, String.Format("Success...Update date:{0}\n\r", date), LogLevels.DebugSave);
                         break;
@@ -1348,7 +1367,7 @@ namespace Alleza.Nup
                     if (fn[fn.Count() - 1].CompareTo("xsvf") == 0) result = "None";
                     else result = "None";
                     string filetype = fn[fn.Count() - 1];
-                    dgvInformation.Rows.Add(0, filename, result, filetype, "ready", "Unknown", "Unknown", "Forced to program", true);
+                    dgvInformation.Rows.Add(0, filename, result, filetype, "ready", "Unknown", "Unknown", filename, 0, true);
                     rowCount++;
                 }
             }
@@ -2307,7 +2326,7 @@ namespace Alleza.Nup
                     if (serialinterface.ModelName != null)// in case Auto-mode
                     {
                         PackagesInfo info = (PackagesInfo)mConfig.mPackageList[serialinterface.ModelName];
-                        info.FileList.RemoveAt(dgvInformation.SelectedRows[0].Index);
+                        info.FileList.RemoveAt(0);
                         dgvInformation.Rows.RemoveAt(0);
                     }
                     else
@@ -2660,7 +2679,7 @@ namespace Alleza.Nup
             mConfig.mXmlDBDoc.Load(mConfig.DefaultXmlPath + mConfig.ReleaseXmlName);
             XmlNode root = mConfig.mXmlDBDoc.DocumentElement;
             XPathNavigator nav = root.CreateNavigator();
-            XPathNodeIterator nodes = nav.Select(mConfig.ReleaseXmlHeader + "[@version='" + comboBoxVersion.SelectedItem + "']");
+            XPathNodeIterator nodes = nav.Select(mConfig.ReleaseXmlHeader + "[@version='" + comboBoxVersion.SelectedItem.ToString().Split(' ').Last() + "']");
 
             if (nodes == null || nodes.Count == 0)
             {
@@ -3279,7 +3298,7 @@ namespace Alleza.Nup
                                 ArgObj.modelSelections = (serialinterface.ModelName != null) ? ArgumentObj.ModelSelections.DiagSelection : ArgumentObj.ModelSelections.NeedManualSelection;
                                 break;
                             case OemOptions.velvito:
-                                serialinterface.ModelName = serialinterface.FindeModelName_m1(mConfig.DefaultXmlPath + mConfig.SymetixModelXmlName, mConfig.mModelList);
+                                serialinterface.ModelName = serialinterface.FindeModelName_m1(mConfig.DefaultXmlPath + mConfig.MarsahllModelXmlName, mConfig.mModelList);
                                 ArgObj.modelSelections = (serialinterface.ModelName != null) ? ArgumentObj.ModelSelections.DiagSelection : ArgumentObj.ModelSelections.NeedManualSelection;
                                 break;
                             default:
@@ -3471,14 +3490,14 @@ namespace Alleza.Nup
                 MessageBox.Show("Read back is completed");
             }
 
-            if (ArgObj.TargetMCU == "xc6slx25t3csg324c.loader.bit")
+            else if (ArgObj.TargetMCU == "xc6slx25t3csg324c.loader.bit")
             {
                 string param1 = "set xc3sprog -c ftdi -p 4 -I \"" + mConfig.DefaultXmlPath + ArgObj.TargetMCU + "\" \"" + ArgObj.FileName + "|R|0|BIT\"";
                 ParseCommand(param1.Length, param1);
                 MessageBox.Show("Read back is completed");
             }
 
-            if (ArgObj.TargetMCU == "xc6slx150t3fgg676c.loader.bit")
+            else if (ArgObj.TargetMCU == "xc6slx150t3fgg676c.loader.bit")
             {
                 string param1 = "set xc3sprog -c ftdi -p 0 -I \"" + mConfig.DefaultXmlPath + ArgObj.TargetMCU + "\" \"" + ArgObj.FileName + "|R|0|BIT\"";
                 ParseCommand(param1.Length, param1);

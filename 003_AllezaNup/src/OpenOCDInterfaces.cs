@@ -9,7 +9,7 @@ namespace Alleza.Nup {
     /// The order here does not match AppModes in Program, so the two enums cannot be cast from one
     /// to the other.
     /// </summary>
-    public enum OemOptions { dormelor, velvito, selrerex, sony, dorvanex, ralrerio, ixrino, dravonix, };
+    public enum OemOptions { dormelor, velvito, selrerex, sony, dorvanex, ralrerio, ixrino, dravonix, marshall, };
 
     public delegate void ObjectSelected(Object sender, PropertyEventArgs e);
 

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Windows.Forms.Design;
 
 using System.Net.Sockets;
-using Remoting;
 
 namespace Alleza.Nup {
     static class Program {

@@ -12,6 +12,7 @@ using System.Xml.XPath;
 using System.Text;
 using System.Threading;
 using System.Diagnostics;
+using Alleza.util.ANSI;
 
 namespace Alleza.Nup
 {
@@ -210,8 +211,6 @@ namespace Alleza.Nup
                 else
                     if (PropertyItemNS24List.items.Length > 0)
                     {
-                        // Array.Sort puts null entries first, so a half-filled list returns ""
-                        // here through the null result.
                         Array.Sort(PropertyItemNS24List.items);
                         t = PropertyItemNS24List.items[0];
                     }
@@ -245,9 +244,8 @@ namespace Alleza.Nup
 
             // Populate our device list
             ftStatus = GetDeviceList(ftdiDeviceList);
-            // One card is counted for every two FTDI interfaces. An odd device count rounds down,
-            // and more "A" interfaces than half the device count overflows the array.
-            PropertyItemNS24List.items = new string[numDevs / 2];
+            // The list holds one entry per "A" interface; it is cut to that count below.
+            PropertyItemNS24List.items = new string[numDevs];
             if (ftStatus == FT_STATUS.FT_OK)
             {
                 uint count=0;
@@ -260,6 +258,7 @@ namespace Alleza.Nup
                         PropertyItemNS24List.items[count++] = info.LocId.ToString();
                     }
                 }
+                Array.Resize(ref PropertyItemNS24List.items, (int)count);
             }
             else
             {
@@ -358,7 +357,7 @@ namespace Alleza.Nup
 
 			string ReceiveString;
 			EventWaitHandle m_event = new
-				EventWaitHandle(true,EventResetMode.AutoReset,"");
+				EventWaitHandle(true,EventResetMode.AutoReset);
 			// Auto-reset event signalled by the driver on received characters. Each wake-up reads
 			// everything then buffered, so one wait can deliver several chunks at once.
 			SetEventNotification( FT_EVENTS.FT_EVENT_RXCHAR, m_event);
@@ -1302,6 +1301,19 @@ namespace Alleza.Nup
             return ss;
 
         }
+
+        // Runs the text queued by AddString through the ANSI decoder into the list GetResult hands out.
+        public void ParseBuffer()
+        {
+            string str;
+            while ((str = GetString()) != null)
+            {
+                ansiparser.AddANSIString(str);
+                ansiparser.ParseBuffer();
+                receivestring.AddRange(ParseANSI.DecodedANSICode);
+                ParseANSI.DecodedANSICode.Clear();
+            }
+        }
         
 		public void ExitDebugger()
 		{
@@ -1354,6 +1366,7 @@ namespace Alleza.Nup
         public static ArrayList receivestring = new ArrayList(0);
         public static ArrayList receivcestringbuffer = new ArrayList();
         private object thisLock = new object();
+        private ParseANSI ansiparser = new ParseANSI();
         public static ArrayList receivcebytebuffer = new ArrayList();
         /// <summary>
         /// Static and shared by all instances. It is written by the reader thread and cleared by
