@@ -44,19 +44,31 @@ namespace FTD2XX_NET
         {
         }
 
+        // The card's two interfaces, then the other FTDI devices the board file lists
+        // ("ftdi <serial number>" lines), each at a location of its own.
+        static List<string> Devices()
+        {
+            List<string> serials = new List<string> { "A", "B" };
+            foreach (string text in File.ReadAllLines(Board.FilePath()))
+                if (text.StartsWith("ftdi "))
+                    serials.Add(text.Substring(5).Trim());
+            return serials;
+        }
+
         public FT_STATUS GetNumberOfDevices(ref uint devcount)
         {
-            devcount = 2;
+            devcount = (uint)Devices().Count;
             return FT_STATUS.FT_OK;
         }
 
         public FT_STATUS GetDeviceList(FT_DEVICE_INFO_NODE[] devicelist)
         {
-            for (int i = 0; i < devicelist.Length && i < 2; i++)
+            List<string> serials = Devices();
+            for (int i = 0; i < devicelist.Length && i < serials.Count; i++)
             {
                 devicelist[i] = new FT_DEVICE_INFO_NODE();
-                devicelist[i].LocId = CardLocation + (uint)i;
-                devicelist[i].SerialNumber = i == 0 ? "A" : "B";
+                devicelist[i].LocId = i < 2 ? CardLocation + (uint)i : 0x100 + (uint)i;
+                devicelist[i].SerialNumber = serials[i];
             }
             return FT_STATUS.FT_OK;
         }
@@ -181,11 +193,17 @@ namespace FTD2XX_NET
                         owner = null;
             }
 
-            static void Load()
+            public static string FilePath()
             {
                 string path = Environment.GetEnvironmentVariable("ALLEZA_BOARD");
                 if (string.IsNullOrEmpty(path))
                     path = Path.Combine(Path.GetDirectoryName(new Uri(typeof(FTDI).Assembly.CodeBase).LocalPath), "board.txt");
+                return path;
+            }
+
+            static void Load()
+            {
+                string path = FilePath();
                 silent = false;
                 hasCcm = false;
                 verLines.Clear();

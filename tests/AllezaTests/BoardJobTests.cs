@@ -315,11 +315,19 @@ namespace Alleza.Tests
                 Assert.Equal(4, form.serialinterface.jtagtaps.Count);
                 string image = Path.Combine(StateDir, "main.bin");
                 File.WriteAllBytes(image, new byte[16]);
+                form.serialinterface.ModelName = Model;
+                PackagesInfo package = new PackagesInfo();
+                form.mConfig.mPackageList[Model] = package;
+                FileXmlInfo file = new FileXmlInfo();
+                file.name = image;
+                package.FileList.Add(file);
                 Call(form, "AddFiles", image, "str911fam46", "unknown", "unknown", "3", true);
+                ((DataGridView)Get(form, "dgvInformation")).ClearSelection();
 
                 UseBoard(line => line != "tap 0x020A10DD" && line != "tap 0x04024093");
                 form.JTAGRescan();
                 Assert.Equal(0, ((DataGridView)Get(form, "dgvInformation")).Rows.Count);
+                Assert.Empty(package.FileList);
                 SerialInterface si = form.serialinterface;
                 Assert.Equal(new[] { "xc3s200anft256", "str911fam46" },
                     Enumerable.Range(0, si.jtagtaps.Count).Select(i => si.jtagtaps[i].ChipName).ToArray());
@@ -354,6 +362,24 @@ namespace Alleza.Tests
                 Assert.Equal(0x100000, dumped.Length);
                 Assert.Equal(flash, dumped.Take(flash.Length).ToArray());
                 Assert.True(dumped.Skip(flash.Length).All(b => b == 0xFF));
+            });
+        }
+
+        // Reading through an FPGA loader runs xc3sprog alone, with no flash dump into the file.
+        [Fact]
+        public void ReadThroughFpgaLoaderRunsNoFlashDump()
+        {
+            WithForm(form =>
+            {
+                Assert.True(form.AttachChain());
+                FormAdvance.ArgumentObj readArg = form.ArgObj;
+                readArg.FileName = Path.Combine(StateDir, "read.bit");
+                readArg.TargetMCU = "xc3s200anft256.loader.bit";
+                Func<string> message = CatchMessageBox();
+                Call(form, "backgroundWorker_Read_DoWork", form, new DoWorkEventArgs(readArg));
+                Assert.Equal("Read back is completed", message());
+                Assert.Contains("set xc3sprog -c ftdi -p 5", LogText(form));
+                Assert.DoesNotContain("set flash dump", LogText(form));
             });
         }
 
@@ -425,6 +451,40 @@ namespace Alleza.Tests
                 Assert.Equal(xsvf, File.ReadAllBytes(Path.Combine(StateDir, "tap1.bin")));
                 Assert.Equal(bin, File.ReadAllBytes(Path.Combine(StateDir, "str911fam46.flash0.bin")));
             });
+        }
+
+        // A release listed as "release version" (bttnVersion's items) confirms its package.
+        [Fact]
+        public void ReleaseItemConfirmsItsPackage()
+        {
+            WithForm(form =>
+            {
+                File.WriteAllText(form.mConfig.DefaultXmlPath.Replace('\\', '/') + form.mConfig.ReleaseXmlName,
+                    "<DOC date=\"2024-05-02\"><RELEASES><RELEASE target=\"" + Model + "\" release=\"RTM\" version=\"2.1.0.6\" filename=\"OCU/board.RTM.2.1.0.6.zip\"/></RELEASES></DOC>");
+                ComboBox versions = (ComboBox)Get(form, "comboBoxVersion");
+                versions.Items.Add("RTM 2.1.0.6");
+                versions.SelectedIndex = 0;
+                Assert.True(form.isConfirmed);
+                Assert.Equal("board.RTM.2.1.0.6.zip", Get(form, "selectedPackage"));
+            });
+        }
+
+        // The card is found by its "A" interface when other FTDI devices are plugged in too.
+        [Fact]
+        public void CardIsFoundBesideOtherFtdiDevices()
+        {
+            Directory.CreateDirectory(StateDir);
+            UseBoard(line => true, "ftdi FT01", "ftdi FT02");
+            try
+            {
+                SerialInterface si = new SerialInterface();
+                Assert.Equal(FTD2XX_NET.FTDI.FT_STATUS.FT_OK, si.InitNS24());
+                Assert.Equal("529", si.NS24);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("ALLEZA_BOARD", null);
+            }
         }
 
         // ---------------------------------------------------------------- error paths

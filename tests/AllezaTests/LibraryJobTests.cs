@@ -234,6 +234,7 @@ namespace Alleza.Tests
             Color_xy red = ColorSpace.GetFromXYZ(41.24f, 21.26f, 1.93f);
             Assert.Equal(0.64, red.x, 3);
             Assert.Equal(0.33, red.y, 3);
+            Assert.Equal(0.33, new ColorSpace(ColorSpaces.AdobeRGB).Red.y, 3);
 
             VideoFormat vf = VideoFormat.DetectBy(59.94f, 562, 1920, 540);
             Assert.Equal("1080i/60", vf.ToString());
@@ -255,6 +256,9 @@ namespace Alleza.Tests
             Assert.Equal("10100101", b.ToBits());
             Assert.Equal(0x5A, (byte)~b);
             Assert.Equal(0x05, (byte)(b & (SmartByte)(byte)0x0F));
+            SmartByte none = null;
+            Assert.True(none == null);
+            Assert.False(b == none);
         }
 
         [Fact]
@@ -360,6 +364,40 @@ namespace Alleza.Tests
             Assert.False(new Diag().Connect(s.Port("NONE"), "X-CON"));
             Assert.False(s.Scan(new CS2000().Connect, "NONE"));
             Assert.False(s.Scan(new TRUEYE().Connect));
+        }
+
+        [DllImport("libc")]
+        static extern int openpty(out int master, out int slave, IntPtr name, IntPtr termp, IntPtr winp);
+        [DllImport("libc")]
+        static extern IntPtr ptsname(int fd);
+        [DllImport("libc")]
+        static extern IntPtr read(int fd, byte[] buf, IntPtr count);
+        [DllImport("libc")]
+        static extern IntPtr write(int fd, byte[] buf, IntPtr count);
+
+        // A reply whose end arrives just before spWrite's last poll is kept, not thrown away.
+        [Fact]
+        public void DiagKeepsAReplyThatEndsOnTheLastPoll()
+        {
+            int master, slave;
+            Assert.Equal(0, openpty(out master, out slave, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero));
+            Diag d = new Diag();
+            d.sp = new SerialPort(Marshal.PtrToStringAnsi(ptsname(master)), 115200);
+            d.sp.Open();
+            d.UserTimeOut = 300;
+            d.EndOfReturn = "\r";
+            // The device answers "OK" at once and its CR 1.65 s later: the polls come at 0.6, 0.9,
+            // 1.2, 1.5 and 1.8 s after the command.
+            new Thread(() =>
+            {
+                byte[] b = new byte[1];
+                do read(master, b, (IntPtr)1); while (b[0] != 0x0D);
+                write(master, new byte[] { (byte)'O', (byte)'K' }, (IntPtr)2);
+                Thread.Sleep(1650);
+                write(master, new byte[] { 0x0D }, (IntPtr)1);
+            }) { IsBackground = true }.Start();
+            Assert.Equal("OK\r", d.spWrite("v\r"));
+            d.sp.Close();
         }
     }
 }
