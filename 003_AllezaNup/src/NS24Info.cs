@@ -1,5 +1,4 @@
 using System;
-using System.ComponentModel;
 
 namespace Alleza.Nup
 {
@@ -11,56 +10,13 @@ namespace Alleza.Nup
 	}
 
 	/// <summary>
-	/// Exposes one NS24InfoCollection entry as a grid row named "#index", like
-	/// JTAGInfoCollectionPropertyDescriptor does for taps.
+	/// Exposes one NS24InfoCollection entry as a grid row named "#index", as the library's
+	/// collection descriptors do.
 	/// </summary>
-	public class NS24InfoCollectionPropertyDescriptor : PropertyDescriptor
+	public class NS24InfoCollectionPropertyDescriptor : Alleza.CCM.CollectionItemPropertyDescriptor
 	{
-		private NS24InfoCollection collection = null;
-		private int index = -1;
-
 		public NS24InfoCollectionPropertyDescriptor(NS24InfoCollection coll, int idx)
-			: base("#" + idx.ToString(), null)
-		{
-			this.collection = coll;
-			this.index = idx;
-		}
-
-		public override bool CanResetValue(object component)
-		{
-			return true;
-		}
-
-		public override Type ComponentType
-		{
-			get { return this.collection.GetType(); }
-		}
-
-		public override object GetValue(object component)
-		{
-			return this.collection[index];
-		}
-
-		public override bool IsReadOnly
-		{
-			get { return false; }
-		}
-
-		public override Type PropertyType
-		{
-			get { return this.collection[index].GetType(); }
-		}
-
-		public override void ResetValue(object component)
-		{
-		}
-
-		public override bool ShouldSerializeValue(object component)
-		{
-			return true;
-		}
-
-		public override void SetValue(object component, object value)
+			: base(coll, idx)
 		{
 		}
 	}
