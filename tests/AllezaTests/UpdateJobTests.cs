@@ -13,33 +13,40 @@ using Xunit;
 
 namespace Alleza.Tests
 {
-    // The update job (J2-J4, J10) of the forms against the stand-ins: the update server
-    // (stubs/UpdateServer), nz.exe (stubs/nz) and the simulated board (stubs/board).
+    // The update job (J2-J4, J10) of the forms, from a click on Update, against the stand-ins:
+    // the update server (stubs/UpdateServer on its sample data), nz.exe (stubs/nz) and the
+    // simulated board (stubs/board), whose programmed contents are read back at the end.
     public class UpdateJobTests : IDisposable
     {
         static readonly string Bin = Path.GetDirectoryName(new Uri(typeof(UpdateJobTests).Assembly.CodeBase).LocalPath);
         static readonly string Data = Path.GetFullPath(Path.Combine(Bin, "../../../../stubs/UpdateServer/data"));
-        // The forms run nz.exe and unpack into temp\ beside the running executable, which under
-        // the test host is the host's folder.
+        const string Latest = "selrerex.SX-310.RTM.2.2.0.0.2024.0502.zip";
+        // The forms run nz.exe and unpack into temp\ beside the running program, which here is
+        // the test host.
         static readonly string Temp = Path.Combine(Application.StartupPath, "temp");
-        readonly string state = Path.Combine(Path.GetTempPath(), "alleza-update-" + Guid.NewGuid().ToString("N"));
+        readonly string work = Path.Combine(Path.GetTempPath(), "alleza-update-" + Guid.NewGuid().ToString("N"));
         readonly List<Process> servers = new List<Process>();
+        Ui ui;
 
         public UpdateJobTests()
         {
             File.Copy(Path.Combine(Bin, "nz.exe"), Path.Combine(Application.StartupPath, "nz.exe"), true);
             if (Directory.Exists(Temp))
                 Directory.Delete(Temp, true);
-            Environment.SetEnvironmentVariable("ALLEZA_STATE", state);
+            Directory.CreateDirectory(work);
+            Environment.SetEnvironmentVariable("ALLEZA_STATE", Path.Combine(work, "board"));
             Environment.SetEnvironmentVariable("ALLEZA_BOARD", null);
         }
 
         public void Dispose()
         {
+            if (ui != null)
+                ui.Stop();
             foreach (Process p in servers)
                 p.Kill();
-            if (Directory.Exists(state))
-                Directory.Delete(state, true);
+            Environment.SetEnvironmentVariable("ALLEZA_STATE", null);
+            Environment.SetEnvironmentVariable("ALLEZA_BOARD", null);
+            Directory.Delete(work, true);
         }
 
         static int FreePort()
@@ -65,28 +72,216 @@ namespace Alleza.Tests
             return "http://127.0.0.1:" + port + "/";
         }
 
-        // A form on its own UI thread, driven through its controls as a user would.
+        // A board like the default one, where each given line replaces the line that starts with
+        // the same two words; a line ending in " -" drops it.
+        void Board(params string[] lines)
+        {
+            Func<string, string> key = l => string.Join(" ", l.Split(' ').Take(2));
+            string file = Path.Combine(work, "board.txt");
+            File.WriteAllLines(file, File.ReadAllLines(Path.Combine(Bin, "board.txt"))
+                .Select(l => lines.FirstOrDefault(n => key(n) == key(l)) ?? l).Where(l => !l.EndsWith(" -")));
+            Environment.SetEnvironmentVariable("ALLEZA_BOARD", file);
+        }
+
+        static void AssertProgrammed(string package, string mcu, string fpga, string cpld, string pmd)
+        {
+            string state = Environment.GetEnvironmentVariable("ALLEZA_STATE");
+            string[,] images = { { "str911fam46.flash0.bin", mcu }, { "tap1.bin", fpga }, { "tap2.bin", cpld }, { "tap3.bin", pmd } };
+            for (int i = 0; i < 4; i++)
+                Assert.Equal(File.ReadAllBytes(Path.Combine(Data, "OCU", package, images[i, 1])), File.ReadAllBytes(Path.Combine(state, images[i, 0])));
+        }
+
+        // The server address is the program's appSettings entry WebServerAddr.
+        [Fact]
+        public void ServerAddressComesFromAppSettings()
+        {
+            string config = Path.Combine(work, "AllezaNup.exe.config");
+            File.WriteAllText(config, "<configuration><appSettings><add key=\"WebServerAddr\" value=\"http://127.0.0.1:8080/\" /></appSettings></configuration>");
+            AppDomain domain = AppDomain.CreateDomain("config", null, new AppDomainSetup { ApplicationBase = Bin, ConfigurationFile = config });
+            try
+            {
+                domain.DoCallBack(() => AppDomain.CurrentDomain.SetData("server", new ConfigXml().WebServerAddr));
+                Assert.Equal("http://127.0.0.1:8080/", domain.GetData("server"));
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+
+        // J3 from Update: databases into temp\, detection, download, test and unpack, the table
+        // of detected and latest versions, the confirm, every file programmed, resume.
+        [Theory]
+        [InlineData(typeof(FormAdvance), "selrerex.SX-310.RTM.2.2.0.0.2024.0502.zip", "SX-310", "2.2.0.0", "1.5.0.0", "1.0.4.0")]
+        [InlineData(typeof(FormRalrerio), "ralrerio.RL-500.RTM.3.0.0.2.2024.0418.zip", "RL-500", "3.0.0.2", "1.5.0.0", "1.0.4.0")]
+        public void AutomaticUpdateProgramsTheLatestPackage(Type form, string package, string model, string mcu, string fpga, string cpld)
+        {
+            ui = new Ui(form, StartServer(Data));
+            ui.Click("bttnUpdate");
+            Assert.Equal("Would you like to update?", ui.Answer("OK", () =>
+            {
+                Assert.Equal(new[] {
+                    new[] { model + ".fw.MCU.RTM." + mcu + ".bin", "2.1.0.5", mcu, "True" },
+                    new[] { model + ".fpga.xc3s200anft256_fpga.RTM." + fpga + ".bit", "1.4.0.2", fpga, "True" },
+                    new[] { model + ".cpld.epm240_cpld.RTM." + cpld + ".pof", "1.0.3.0", cpld, "True" },
+                    new[] { model + ".pmd.GAMMA.RTM.1.3.0.14.bit", "1.3.0.12", "1.3.0.14", "True" } }, ui.Table(4));
+            }));
+            ui.WaitLog("Total elapsed time");
+            Assert.All(ui.Table(5), row => Assert.Equal("Completed", row[4]));
+            foreach (string db in new[] { "packages.xml", "model.xml", "device.1.8.8.xml", package })
+                Assert.True(File.Exists(Path.Combine(Temp, db)), db);
+            if (form == typeof(FormAdvance))
+                foreach (string db in new[] { "marshall.model.xml", "ralrerio.model.xml", "dravonix.model.xml", "ixrino.model.xml" })
+                    Assert.True(File.Exists(Path.Combine(Temp, db)), db);
+            AssertProgrammed(package, model + ".fw.MCU.RTM." + mcu + ".bin", model + ".fpga.xc3s200anft256_fpga.RTM." + fpga + ".bit",
+                model + ".cpld.epm240_cpld.RTM." + cpld + ".pof", model + ".pmd.GAMMA.RTM.1.3.0.14.bit");
+        }
+
+        // J2: the channel buttons pick the package of that channel.
+        [Theory]
+        [InlineData("radioButtonRC", "selrerex.SX-310.RC.2.3.0.1.2024.0520.zip", "2.3.0.1")]
+        [InlineData("radioButtonBeta", "selrerex.SX-310.BETA.2.4.0.0.2024.0601.zip", "2.4.0.0")]
+        public void ReleaseChannelPicksItsPackage(string button, string package, string mcu)
+        {
+            ui = new Ui(typeof(FormAdvance), StartServer(Data));
+            ui.Do(() => ((RadioButton)ui.Field(button)).Checked = true);
+            ui.Click("bttnUpdate");
+            ui.Answer("Cancel", () => Assert.Equal(mcu, ui.Table(4)[0][2]));
+            Assert.True(File.Exists(Path.Combine(Temp, package)));
+        }
+
+        // J4: Manual, a model and a release from the server's list, then Update programs that
+        // release whatever the board holds.
+        [Fact]
+        public void ManualUpdateProgramsTheChosenRelease()
+        {
+            ui = new Ui(typeof(FormAdvance), StartServer(Data));
+            ChooseRelease("2.1.0.6");
+            ui.Click("bttnUpdate");
+            ui.Answer("OK", () => Assert.All(ui.Table(4), row => Assert.Equal("Unknown", row[1])));
+            ui.WaitLog("Total elapsed time");
+            AssertProgrammed("selrerex.SX-310.RTM.2.1.0.6.2024.0212.zip", "SX-310.fw.MCU.RTM.2.1.0.6.bin",
+                "SX-310.fpga.xc3s200anft256_fpga.RTM.1.4.0.3.bit", "SX-310.cpld.epm240_cpld.RTM.1.0.3.1.pof", "SX-310.pmd.GAMMA.RTM.1.3.0.12.bit");
+        }
+
+        void ChooseRelease(string version)
+        {
+            ui.Do(() => ((CheckBox)ui.Field("checkBoxManual")).Checked = true);
+            ui.Do(() => ((ComboBox)ui.Field("comboBoxModelList")).SelectedItem = "SX-310");
+            Assert.Equal(new[] { "2.0.0.0", "2.1.0.6", "2.2.0.0" }, ui.Do(() => ((ComboBox)ui.Field("comboBoxVersion")).Items.Cast<string>().ToArray()));
+            ui.Do(() => ((ComboBox)ui.Field("comboBoxVersion")).SelectedItem = version);
+        }
+
+        // An old release without the model's FPGA, CPLD and PMD files is refused, and nothing is
+        // programmed.
+        [Fact]
+        public void IncompatibleReleaseIsRefused()
+        {
+            ui = new Ui(typeof(FormAdvance), StartServer(Data));
+            ChooseRelease("2.0.0.0");
+            ui.Click("bttnUpdate");
+            ui.WaitLog("Error: RTM 2.0.0.0. Package is not compatible with the SX-310");
+            Assert.False(Directory.Exists(Environment.GetEnvironmentVariable("ALLEZA_STATE")) &&
+                Directory.GetFiles(Environment.GetEnvironmentVariable("ALLEZA_STATE")).Any());
+        }
+
+        // Version comparison: a board that already holds the latest versions needs no update.
+        [Fact]
+        public void UpToDateBoardIsNotProgrammed()
+        {
+            Board("ver MAIN Firmware 2.2.0.0", "ver FPGA DevID xc3s200anft256_fpga Ver: 1.5.0.0 Rel: R104 DNA: 5f3a9c21d0e4b788",
+                "ver CPLD DevID epm240_cpld Ver: 1.0.4.0 Rel: R104 DNA: 2c81d6e09b47a351", "ccm 0x06 14");
+            ui = new Ui(typeof(FormAdvance), StartServer(Data));
+            ui.Click("bttnUpdate");
+            ui.WaitLog("This version is already the most recent version");
+            Assert.All(ui.Table(4), row => Assert.Equal("False", row[3]));
+        }
+
+        // A package that fails nz.exe's test is deleted and not unpacked.
+        [Fact]
+        public void CorruptPackageIsDeleted()
+        {
+            Directory.CreateDirectory(Temp);
+            File.WriteAllText(Path.Combine(Temp, Latest), "PK not a zip archive");
+            ui = new Ui(typeof(FormAdvance), StartServer(Data));
+            ui.Click("bttnUpdate");
+            ui.WaitLog("Zip Error code:ErrorFatal");
+            Assert.False(File.Exists(Path.Combine(Temp, Latest)));
+        }
+
+        // A board whose chain is no model of the brand: the model is not available.
+        [Fact]
+        public void UnknownModelIsNotAvailable()
+        {
+            Board("tap 0x020A10DD -", "tap 0x04024093 -");
+            ui = new Ui(typeof(FormAdvance), StartServer(Data));
+            ui.Click("bttnUpdate");
+            ui.WaitLog("Warning: Not available model.");
+        }
+
+        // J10: a server that is down gives the maintenance message.
+        [Fact]
+        public void ServerDownGivesMaintenanceMessage()
+        {
+            ui = new Ui(typeof(FormAdvance), "http://127.0.0.1:" + FreePort() + "/");
+            ui.Click("bttnUpdate");
+            ui.WaitLog("ERROR : Cannot find the package. The server may be in maintenance. Please, try later.");
+        }
+
+        // J10: an error during the update (here a broken device database) offers the report,
+        // which opens on the log.
+        [Fact]
+        public void ErrorDuringUpdateOpensReportOnTheLog()
+        {
+            string data = Path.Combine(work, "data");
+            Directory.CreateDirectory(data);
+            foreach (string f in Directory.GetFiles(Data))
+                File.Copy(f, Path.Combine(data, Path.GetFileName(f)));
+            File.WriteAllText(Path.Combine(data, "device.1.8.8.xml"), "<DOC date=\"2024-05-02\"><TAP_DB>");
+            ui = new Ui(typeof(FormAdvance), StartServer(data));
+            ui.Click("bttnUpdate");
+            Assert.Equal("Cirtical errors are occured. could you report this errors?", ui.Answer("Yes"));
+            string report = ui.Until(() => Application.OpenForms.OfType<FormReport>().Select(f => f.Controls.OfType<TextBox>().Single().Text).SingleOrDefault());
+            Assert.Contains("Downloading device.1.8.8.xml from server", report);
+            Assert.Contains("DownloadDB", report);
+            // ReportErrors closed the log for the report, so closing the window then fails on
+            // its next log line (DetachChain in FormClosing).
+            Assert.IsType<ObjectDisposedException>(Record.Exception(() => ui.Stop()).GetBaseException());
+            ui = null;
+        }
+
+        // A form driven through its controls as a user would, on a UI thread kept for all of them.
         class Ui
         {
+            static Form host;
             public Form Form;
-            readonly Thread thread;
 
             public Ui(Type type, string server)
             {
-                ManualResetEvent shown = new ManualResetEvent(false);
-                thread = new Thread(() =>
+                if (host == null)
                 {
-                    Application.ThreadException += (o, e) => File.AppendAllText("/tmp/ujt.txt", "EXC " + e.Exception + "\n");
-                    AppDomain.CurrentDomain.UnhandledException += (o, e) => File.AppendAllText("/tmp/ujt.txt", "UNH " + e.ExceptionObject + "\n");
+                    ManualResetEvent ready = new ManualResetEvent(false);
+                    Thread thread = new Thread(() =>
+                    {
+                        host = new Form();
+                        IntPtr handle = host.Handle;
+                        ready.Set();
+                        Application.Run();
+                    });
+                    thread.SetApartmentState(ApartmentState.STA);
+                    thread.IsBackground = true;
+                    thread.Start();
+                    ready.WaitOne();
+                }
+                host.Invoke((Action)(() =>
+                {
+                    // Mono's WinForms context posts the workers' completions to one control, made on
+                    // the first UI thread of the process (maybe an earlier test's): here, the host.
+                    typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", BindingFlags.NonPublic | BindingFlags.Static)
+                        .SetValue(null, host);
                     Form = (Form)Activator.CreateInstance(type, new object[] { null });
                     Form.Show();
-                    shown.Set();
-                    Application.Run();
-                });
-                thread.SetApartmentState(ApartmentState.STA);
-                thread.Start();
-                File.AppendAllText("/tmp/ujt.txt", "starting\n");
-                Assert.True(shown.WaitOne(60000), "form never shown");
+                }));
                 ((ConfigXml)Field("mConfig")).WebServerAddr = server;
             }
 
@@ -97,115 +292,78 @@ namespace Alleza.Tests
 
             public T Do<T>(Func<T> f) { return (T)Form.Invoke(f); }
             public void Do(Action a) { Form.Invoke(a); }
-            public void Click(string button) { Do(() => ((Button)Field(button)).PerformClick()); }
-            public string Log { get { return Do(() => Form.Text) + ".log.txt"; } }
+            // Returns at once: the click may wait in a message box that the test answers.
+            public void Click(string button) { Form.BeginInvoke((Action)(() => ((Button)Field(button)).PerformClick())); }
+
+            // Polls f on the UI thread until it gives something.
+            public T Until<T>(Func<T> f) where T : class
+            {
+                DateTime end = DateTime.Now.AddSeconds(120);
+                T result;
+                while ((result = Do(f)) == null)
+                {
+                    Assert.True(DateTime.Now < end, "timed out\n" + LogText());
+                    Thread.Sleep(200);
+                }
+                return result;
+            }
 
             public string LogText()
             {
-                using (FileStream fs = new FileStream(Path.Combine(Application.StartupPath, Log), FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                string log = Path.Combine(Application.StartupPath, Do(() => Form.Text) + ".log.txt");
+                using (FileStream fs = new FileStream(log, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                     return new StreamReader(fs).ReadToEnd();
             }
 
-            public void WaitLog(string text, int seconds = 120)
+            public void WaitLog(string text)
             {
-                DateTime end = DateTime.Now.AddSeconds(seconds);
+                DateTime end = DateTime.Now.AddSeconds(120);
                 while (!LogText().Contains(text))
                 {
-                    Assert.True(DateTime.Now < end, "log never said: " + text + "\n" + LogText());
+                    Assert.True(DateTime.Now < end, "the log never said: " + text + "\n" + LogText());
                     Thread.Sleep(200);
                 }
             }
 
-            // Answers the first message box that shows up with its button named answer and
-            // returns the box's text.
-            public string Answer(string answer, int seconds = 120)
+            // Waits for a message box, runs check while it is open, answers it with the button
+            // named answer and returns its text.
+            public string Answer(string answer, Action check = null)
             {
-                DateTime end = DateTime.Now.AddSeconds(seconds);
-                while (true)
+                Form box = Until(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm"));
+                if (check != null)
+                    check();
+                return Do(() =>
                 {
-                    string text = Do(() =>
-                    {
-                        foreach (Form f in Application.OpenForms)
-                        {
-                            if (f.GetType().Name != "MessageBoxForm")
-                                continue;
-                            string message = string.Join(" ", Controls(f).Where(c => !(c is Button)).Select(c => c.Text));
-                            ((Button)Controls(f).First(c => c is Button && c.Text.Replace("&", "") == answer)).PerformClick();
-                            return message;
-                        }
-                        return null;
-                    });
-                    if (text != null)
-                        return text;
-                    Assert.True(DateTime.Now < end, "no message box\n" + LogText());
-                    Thread.Sleep(200);
-                }
+                    box.Controls.OfType<Button>().Single(b => b.Text.Replace("&", "") == answer).PerformClick();
+                    return (string)box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box);
+                });
             }
 
-            // The file table: file, detected, latest, checked, result.
-            public string[][] Table()
+            // The file table, a row per file: file, detected, latest, checked, result.
+            public string[][] Table(int columns)
             {
-                return Do(() => ((DataGridView)Field("dgvInformation")).Rows.Cast<DataGridViewRow>().Select(r => new string[] {
-                    (string)r.Cells["ColFile"].Value, (string)r.Cells["ColDetect"].Value, (string)r.Cells["ColLatest"].Value,
-                    r.Cells["ColChecked"].Value.ToString(), (string)r.Cells["ColResult"].Value }).ToArray());
+                string[] names = { "ColFile", "ColDetect", "ColLatest", "ColChecked", "ColResult" };
+                return Do(() => ((DataGridView)Field("dgvInformation")).Rows.Cast<DataGridViewRow>()
+                    .Select(r => names.Take(columns).Select(n => r.Cells[n].Value.ToString()).ToArray()).ToArray());
             }
 
-            // Does what FormClosing does, without Close: FormClosed of a standalone form kills
-            // the process.
+            // Does what FormClosing does, without Close: FormClosed of a form that has no MDI
+            // parent kills the process.
             public void Stop()
             {
                 Do(() =>
                 {
-                    typeof(Form).GetMethod("OnFormClosing", BindingFlags.NonPublic | BindingFlags.Instance)
-                        .Invoke(Form, new object[] { new FormClosingEventArgs(CloseReason.UserClosing, false) });
-                    Form.Dispose();
-                    Application.ExitThread();
+                    try
+                    {
+                        typeof(Form).GetMethod("OnFormClosing", BindingFlags.NonPublic | BindingFlags.Instance)
+                            .Invoke(Form, new object[] { new FormClosingEventArgs(CloseReason.UserClosing, false) });
+                    }
+                    finally
+                    {
+                        foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f != host && !f.InvokeRequired).ToArray())
+                            f.Dispose();
+                    }
                 });
-                thread.Join();
-            }
-
-            static IEnumerable<Control> Controls(Control c)
-            {
-                foreach (Control child in c.Controls)
-                {
-                    yield return child;
-                    foreach (Control grandchild in Controls(child))
-                        yield return grandchild;
-                }
-            }
-        }
-
-        static byte[] Stored(string name)
-        {
-            return File.ReadAllBytes(Path.Combine(Environment.GetEnvironmentVariable("ALLEZA_STATE"), name));
-        }
-
-        static byte[] PackageFile(string package, string entry)
-        {
-            return File.ReadAllBytes(Path.Combine(Data, "OCU", package, entry));
-        }
-
-        // J3 on -3 (the "Nup" window): databases, detection, download, test/unpack, table,
-        // confirm, programming of every file, resume.
-        [Fact]
-        public void AutomaticUpdateProgramsLatestPackage()
-        {
-            Ui ui = new Ui(typeof(FormAdvance), StartServer(Data));
-            try
-            {
-                File.AppendAllText("/tmp/ujt.txt", "shown\n");
-                ui.Click("bttnUpdate");
-                File.AppendAllText("/tmp/ujt.txt", "clicked\n");
-                Assert.Equal("Would you like to update?", ui.Answer("OK"));
-                ui.WaitLog("Total elapsed time");
-                string[][] table = ui.Table();
-                ui.Stop();
-                Assert.True(File.Exists(Path.Combine(Temp, "packages.xml")));
-            }
-            catch
-            {
-                ui.Stop();
-                throw;
             }
         }
     }
