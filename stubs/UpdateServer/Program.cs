@@ -168,8 +168,12 @@ namespace UpdateServer
                 p.StartInfo.UseShellExecute = false;
                 p.StartInfo.RedirectStandardOutput = true;
                 p.Start();
-                p.StandardOutput.ReadToEnd();
-                p.WaitForExit();
+                // 7z is stopped if it has not ended in two minutes, so that every request is answered.
+                using (new Timer(_ => { try { p.Kill(); } catch (InvalidOperationException) { } }, null, 120000, Timeout.Infinite))
+                {
+                    p.StandardOutput.ReadToEnd();
+                    p.WaitForExit();
+                }
                 return p.ExitCode == 0 ? File.ReadAllBytes(archive) : null;
             }
             finally

@@ -12,7 +12,8 @@
  * yet): the probes read one line "X Y Z" from it (a line "ERnn" makes them answer that error code), and a colour set on a
  * generator (BlackBox registers 0x2C..0x2F, monitor "tpg SRC r g b") is written to it as the XYZ
  * of that colour on a BT.709 display with a 2.4 gamma and a 100 cd/m2 white.
- * The protocols are the ones the library speaks (docs: /work/shared/library.md 2.1).
+ * Each device speaks the protocol that the library's class for it (TRUEYE, CS2000, Diag, Monitor,
+ * BlackBox) writes and parses.
  */
 #define _GNU_SOURCE
 #include <fcntl.h>

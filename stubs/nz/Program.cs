@@ -4,6 +4,7 @@
 // ("Testing" + 5 spaces + entry name) and returns 7z's exit code.
 using System;
 using System.Diagnostics;
+using System.Threading;
 
 namespace Nz
 {
@@ -25,6 +26,8 @@ namespace Nz
             p.StartInfo.RedirectStandardOutput = true;
             p.StartInfo.Arguments = (test ? "-bb1 " : "") + Quote(passed);
             p.Start();
+            // 7z is stopped if it has not ended in two minutes, so that nz always ends.
+            Timer limit = new Timer(_ => { try { p.Kill(); } catch (InvalidOperationException) { } }, null, 120000, Timeout.Infinite);
             string line;
             while ((line = p.StandardOutput.ReadLine()) != null)
             {
@@ -35,6 +38,7 @@ namespace Nz
                 Console.Write(line + "\r\n");
             }
             p.WaitForExit();
+            limit.Dispose();
             return p.ExitCode;
         }
 

@@ -162,18 +162,8 @@ namespace Alleza.Tests
                 "</MODEL_DB></DOC>");
         }
 
-        // Mono's WinForms context posts the workers' completions to one control, made on the first
-        // UI thread of the process (maybe an earlier test's); a test points it at its own thread
-        // and then puts back the one it replaced.
-        static Control PostTo(Control marshal)
-        {
-            FieldInfo f = typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", BindingFlags.NonPublic | BindingFlags.Static);
-            Control old = (Control)f.GetValue(null);
-            f.SetValue(null, marshal);
-            return old;
-        }
-
-        // Runs a FormAdvance in debug mode on the default board with an empty state folder.
+        // Runs a FormAdvance in debug mode on the default board with an empty state folder, on the
+        // tests' UI thread; a test that does not end in two minutes fails.
         static void WithForm(Action<FormAdvance> test)
         {
             if (Directory.Exists(StateDir))
@@ -183,12 +173,9 @@ namespace Alleza.Tests
             Environment.SetEnvironmentVariable("ALLEZA_BOARD", null);
             SerialInterface.Log = null;
             Exception error = null;
-            Thread t = new Thread(() =>
+            UiThread.Run((Action)(() =>
             {
                 FormAdvance form = null;
-                Control marshal = new Control();
-                IntPtr handle = marshal.Handle;
-                Control previous = PostTo(marshal);
                 try
                 {
                     form = new FormAdvance("debug");
@@ -209,12 +196,8 @@ namespace Alleza.Tests
                             .Invoke(form, new object[] { new FormClosingEventArgs(CloseReason.UserClosing, false) });
                         form.Dispose();
                     }
-                    PostTo(previous);
                 }
-            });
-            t.SetApartmentState(ApartmentState.STA);
-            t.Start();
-            t.Join();
+            }));
             Environment.SetEnvironmentVariable("ALLEZA_BOARD", null);
             if (error != null)
                 throw new Exception("board job failed", error);

@@ -14,14 +14,11 @@ namespace Alleza.Tests
 {
     public class FormStartTests
     {
-        // Program.Main runs the forms on an STA thread.
+        // Program.Main runs the forms on an STA thread: here, the tests' UI thread.
         static void RunSta(Action action)
         {
             Exception error = null;
-            Thread t = new Thread(() => { try { action(); } catch (Exception e) { error = e; } });
-            t.SetApartmentState(ApartmentState.STA);
-            t.Start();
-            t.Join();
+            UiThread.Run((Action)(() => { try { action(); } catch (Exception e) { error = e; } }), 60000);
             if (error != null)
                 throw new Exception("form start failed", error);
         }

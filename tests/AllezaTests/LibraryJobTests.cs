@@ -88,7 +88,7 @@ namespace Alleza.Tests
         public void Dispose()
         {
             server.Kill();
-            server.WaitForExit();
+            server.WaitForExit(10000);
             File.Delete(meter);
             if (Directory.Exists(portDir))
                 Directory.Delete(portDir, true);
@@ -269,30 +269,42 @@ namespace Alleza.Tests
             Form form = null;
             RichTextBox box = null;
             int uiThread = 0, ranOn = 0;
-            ManualResetEvent shown = new ManualResetEvent(false);
-            Thread ui = new Thread(() =>
+            UiThread.Run((Action)(() =>
             {
                 form = new Form();
                 box = new RichTextBox();
                 form.Controls.Add(box);
-                form.Shown += (o, e) => shown.Set();
+                form.Show();
                 uiThread = Thread.CurrentThread.ManagedThreadId;
-                Application.Run(form);
-            });
-            ui.SetApartmentState(ApartmentState.STA);
-            ui.Start();
-            Assert.True(shown.WaitOne(20000));
+            }));
 
-            box.InvokeIfNeeded(() => ranOn = Thread.CurrentThread.ManagedThreadId);
-            Assert.Equal(uiThread, ranOn);
-            ParseANSI parser = new ParseANSI();
-            parser.DebugLog = box;
-            parser.GetDecodedString("\x1b[2JAB\b");
-            string text = null;
-            box.InvokeIfNeeded<RichTextBox>(b => text = b.Text, box);
-            Assert.Equal("A", text);
-            form.InvokeIfNeeded(form.Close);
-            ui.Join();
+            // The calls come from a thread of their own, so that a UI thread that never answers
+            // fails the test instead of stopping the run.
+            Exception error = null;
+            Thread caller = new Thread(() =>
+            {
+                try
+                {
+                    box.InvokeIfNeeded(() => ranOn = Thread.CurrentThread.ManagedThreadId);
+                    Assert.Equal(uiThread, ranOn);
+                    ParseANSI parser = new ParseANSI();
+                    parser.DebugLog = box;
+                    parser.GetDecodedString("\x1b[2JAB\b");
+                    string text = null;
+                    box.InvokeIfNeeded<RichTextBox>(b => text = b.Text, box);
+                    Assert.Equal("A", text);
+                    form.InvokeIfNeeded(form.Close);
+                }
+                catch (Exception e)
+                {
+                    error = e;
+                }
+            });
+            caller.IsBackground = true;
+            caller.Start();
+            Assert.True(caller.Join(20000), "the UI thread did not answer");
+            if (error != null)
+                throw new Exception("call on the UI thread failed", error);
         }
 
         [Fact]

@@ -7,6 +7,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using Alleza.Nup;
 using Xunit;
@@ -68,7 +69,9 @@ namespace Alleza.Tests
             p.StartInfo.RedirectStandardOutput = true;
             p.Start();
             servers.Add(p);
-            Assert.StartsWith("Listening", p.StandardOutput.ReadLine());
+            Task<string> listening = p.StandardOutput.ReadLineAsync();
+            Assert.True(listening.Wait(20000), "the update server did not start");
+            Assert.StartsWith("Listening", listening.Result);
             return "http://127.0.0.1:" + port + "/";
         }
 
@@ -250,35 +253,15 @@ namespace Alleza.Tests
             ui = null;
         }
 
-        // A form driven through its controls as a user would, on a UI thread kept for all of them.
+        // A form driven through its controls as a user would, on the tests' UI thread.
         class Ui
         {
-            static Form host;
             public Form Form;
 
             public Ui(Type type, string server)
             {
-                if (host == null)
+                UiThread.Run((Action)(() =>
                 {
-                    ManualResetEvent ready = new ManualResetEvent(false);
-                    Thread thread = new Thread(() =>
-                    {
-                        host = new Form();
-                        IntPtr handle = host.Handle;
-                        ready.Set();
-                        Application.Run();
-                    });
-                    thread.SetApartmentState(ApartmentState.STA);
-                    thread.IsBackground = true;
-                    thread.Start();
-                    ready.WaitOne();
-                }
-                host.Invoke((Action)(() =>
-                {
-                    // Mono's WinForms context posts the workers' completions to one control, made on
-                    // the first UI thread of the process (maybe an earlier test's): here, the host.
-                    typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", BindingFlags.NonPublic | BindingFlags.Static)
-                        .SetValue(null, host);
                     Form = (Form)Activator.CreateInstance(type, new object[] { null });
                     Form.Show();
                 }));
@@ -290,8 +273,8 @@ namespace Alleza.Tests
                 return Form.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(Form);
             }
 
-            public T Do<T>(Func<T> f) { return (T)Form.Invoke(f); }
-            public void Do(Action a) { Form.Invoke(a); }
+            public T Do<T>(Func<T> f) { return (T)UiThread.Run(f); }
+            public void Do(Action a) { UiThread.Run(a); }
             // Returns at once: the click may wait in a message box that the test answers.
             public void Click(string button) { Form.BeginInvoke((Action)(() => ((Button)Field(button)).PerformClick())); }
 
@@ -360,7 +343,7 @@ namespace Alleza.Tests
                     }
                     finally
                     {
-                        foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f != host && !f.InvokeRequired).ToArray())
+                        foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f != UiThread.Host && !f.InvokeRequired).ToArray())
                             f.Dispose();
                     }
                 });
