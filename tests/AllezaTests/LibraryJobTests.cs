@@ -67,7 +67,13 @@ namespace Alleza.Tests
             lock (lines) return lines.Skip(Devices.Length).Where(l => l.StartsWith(device + " ")).Select(l => l.Substring(device.Length + 1)).ToArray();
         }
 
-        public void Clear() { lock (lines) lines.RemoveRange(Devices.Length, lines.Count - Devices.Length); }
+        /// <summary>Forgets the commands received so far, once those still on their way (a
+        /// Disconnect at the end of the last test) have come.</summary>
+        public void Clear()
+        {
+            Thread.Sleep(100);
+            lock (lines) lines.RemoveRange(Devices.Length, lines.Count - Devices.Length);
+        }
 
         /// <summary>Runs a scanning Connect while the machine's only serial ports are these devices'.</summary>
         public bool Scan(Func<bool> connect, params string[] devices)
