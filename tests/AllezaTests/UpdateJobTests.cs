@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -330,10 +331,13 @@ namespace Alleza.Tests
                     .Select(r => names.Take(columns).Select(n => r.Cells[n].Value.ToString()).ToArray()).ToArray());
             }
 
-            // Does what FormClosing does, without Close: FormClosed of a form that has no MDI
-            // parent kills the process.
+            // Waits for the form's workers to end (a late one would ask its questions during the
+            // next test), then does what FormClosing does, without Close: FormClosed of a form
+            // that has no MDI parent kills the process.
             public void Stop()
             {
+                Until(() => Form.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Where(f => f.FieldType == typeof(BackgroundWorker)).Any(f => ((BackgroundWorker)f.GetValue(Form)).IsBusy) ? null : "");
                 Do(() =>
                 {
                     try
