@@ -13,7 +13,7 @@ namespace Alleza.Tests
     // time fails its test; once one has not ended, the next ones fail at once.
     static class UiThread
     {
-        public const int TimeoutMs = 120000;
+        const int TimeoutMs = 120000;
         static Form host;
         static IAsyncResult pending;
 
