@@ -298,13 +298,13 @@ namespace Alleza.Display
         LeftRed = 0x08,
         LeftGreen = 0x10,
         LeftBlue = 0x20,
-        LeftAmber = 0x28,
-        LeftMagenta = 0x18,
+        LeftAmber = 0x18,
+        LeftMagenta = 0x28,
         Red = 0x09,         // RightRed + LeftRed
         Green = 0x12,       // RightGreen + LeftGreen
         Blue = 0x24,        // RightBlue + LeftBlue
-        Amber = 0x2b,       // RightAmber + LeftAmber
-        Magenta = 0x1d,     // RightMagenta + LeftMagenta
+        Amber = 0x1b,       // RightAmber + LeftAmber
+        Magenta = 0x2d,     // RightMagenta + LeftMagenta
         All = 0x3f          // Red + Green + Blue
     };
     public enum VideoFormatBases : byte
