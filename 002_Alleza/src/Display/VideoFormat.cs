@@ -1053,7 +1053,21 @@ namespace Alleza.Display
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            if (this._videoFormatBase == VideoFormatBases.NOSYNC || this._videoFormatBase == VideoFormatBases.Unknown)
+            {
+                return this._videoFormatBase.GetHashCode();
+            }
+            unchecked
+            {
+                int hash = this.FormatBase.GetHashCode();
+                hash = hash * 31 + this.Cadence.GetHashCode();
+                hash = hash * 31 + this.FrameRate.GetHashCode();
+                hash = hash * 31 + this.FrameRateDivider.GetHashCode();
+                hash = hash * 31 + this.Scan.GetHashCode();
+                hash = hash * 31 + this.AspectRatio.GetHashCode();
+                hash = hash * 31 + this.ColorMatrix.GetHashCode();
+                return hash;
+            }
         }
     }
 }
