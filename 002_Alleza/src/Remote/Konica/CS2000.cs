@@ -210,7 +210,7 @@ namespace Alleza.Remote.Konica
                         sp.ReadTimeout = -1;
 
                         if (strReturn == null || strReturn.Length < 2)
-                            return false;
+                            continue;
                         else
                         {
                             if (strReturn.Substring(0, 2) == "OK")
@@ -242,8 +242,8 @@ namespace Alleza.Remote.Konica
             {
                 if (sp.IsOpen)
                 {
-                    // RMTS,0 takes the device out of remote mode. isConnected is cleared only on
-                    // an OK reply, but the port is closed in every case.
+                    // RMTS,0 takes the device out of remote mode. isConnected is cleared on an OK
+                    // reply or when the exchange throws, and the port is closed in every case.
                     Write("RMTS,0\r");
                     sp.ReadTimeout = 1000;
                     strReturn = ReadLine();
@@ -260,10 +260,12 @@ namespace Alleza.Remote.Konica
             }
             catch
             {
+                isConnected = false;
             }
             finally
             {
-                sp.Close();
+                if (sp != null)
+                    sp.Close();
             }
         }
 
