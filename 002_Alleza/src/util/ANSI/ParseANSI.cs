@@ -877,19 +877,22 @@ namespace Alleza.util.ANSI
              {
                if(ANSICode.clearscreen)
                {
-                     ((RichTextBox)DebugLog).Clear();
+                     ((RichTextBox)DebugLog).InvokeIfNeeded(() => { ((RichTextBox)DebugLog).Clear(); });
                }
                // Backspace deletes the last character in the box instead of appending. The box is
                // made writable briefly to do it. An empty box is left alone.
                if(ANSICode.character==0x8)
                {
-                  if (((RichTextBox)DebugLog).TextLength > 0)
+                  ((RichTextBox)DebugLog).InvokeIfNeeded(() =>
                   {
-                     ((RichTextBox)DebugLog).InvokeIfNeeded(() => { ((RichTextBox)DebugLog).ReadOnly = false; });
-                     ((RichTextBox)DebugLog).InvokeIfNeeded(() => { ((RichTextBox)DebugLog).Select(((RichTextBox)DebugLog).TextLength - 1, 1); });
-                     ((RichTextBox)DebugLog).InvokeIfNeeded(() => { ((RichTextBox)DebugLog).SelectedText = ""; });
-                     ((RichTextBox)DebugLog).InvokeIfNeeded(() => { ((RichTextBox)DebugLog).ReadOnly = true; });
-                  }
+                     if (((RichTextBox)DebugLog).TextLength > 0)
+                     {
+                        ((RichTextBox)DebugLog).ReadOnly = false;
+                        ((RichTextBox)DebugLog).Select(((RichTextBox)DebugLog).TextLength - 1, 1);
+                        ((RichTextBox)DebugLog).SelectedText = "";
+                        ((RichTextBox)DebugLog).ReadOnly = true;
+                     }
+                  });
                }
                else
                {
