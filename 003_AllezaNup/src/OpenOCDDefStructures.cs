@@ -58,9 +58,11 @@ namespace Alleza.Nup
 
         public string GetID()
         {
-            // Reads 8 bytes at expected_ids and keeps only the low 32 bits, so expected_ids must
-            // point at readable memory at least 8 bytes long.
-            uint idValue = (uint)Marshal.ReadInt64(expected_ids);
+            // Reads the first 4-byte ID at expected_ids. A null pointer means no expected ID is
+            // configured and gives zero.
+            if (expected_ids == IntPtr.Zero)
+                return String.Format("0x{0, 8:X8}", 0u);
+            uint idValue = (uint)Marshal.ReadInt32(expected_ids);
             return String.Format("0x{0, 8:X8}", idValue);
         }
 
