@@ -265,7 +265,8 @@ namespace Alleza.Nup
                 return ftStatus;
             }
             // NS24 falls back to the lowest listed location ID when none is chosen. An empty list
-            // gives "", and Convert.ToUInt32 then throws FormatException.
+            // gives "", which is reported as device not found.
+            if (NS24 == "") return FT_STATUS.FT_DEVICE_NOT_FOUND;
             locationID = serial_port = Convert.ToUInt32(NS24);
             return ret;
 		}
@@ -312,10 +313,10 @@ namespace Alleza.Nup
             {
                 return ftStatus;
             }
-			// Starts a reader thread that never ends and is not a background thread, so it keeps
-			// the process alive after the forms close. Calling this again starts another reader on
-			// the same handle.
+			// Starts a reader thread that never ends. It is a background thread, so it does not keep
+			// the process alive after the forms close. Calling this again starts another reader.
 			Thread thrReceivedata = new Thread(this.ReceviceDataFromSerial);
+			thrReceivedata.IsBackground = true;
 			thrReceivedata.Start(); 
 			IsRS232Opened = true;
             return FT_STATUS.FT_OK;
@@ -871,10 +872,9 @@ namespace Alleza.Nup
                                 Log = null;
                                 return ParserErrors.ErrorFormat;
                             }
-                            // An empty line cannot reach this point, because the split removes
-                            // empty entries and RemoveEmptyEntries already dropped empty lines.
-                            // Lines whose first token is "F-1" are skipped in both passes.
-                            if (devices[0] != "F-1")
+                            // A line of only spaces or tabs gives no tokens and is skipped. Lines
+                            // whose first token is "F-1" are skipped in both passes.
+                            if (devices.Length > 0 && devices[0] != "F-1")
                             {
                                 // Main Model 정보를 추출한다.
                                 for (int k = 0; k < devices.Length; k++)
@@ -959,7 +959,7 @@ namespace Alleza.Nup
                                 Log = null;
                                 return ParserErrors.ErrorFormat;
                             }
-                            if (devices[0] != "F-1")
+                            if (devices.Length > 0 && devices[0] != "F-1")
                             {
                                 // Main Model 정보를 추출한다.
                                 for (int k = 0; k < devices.Length; k++)
@@ -1121,11 +1121,11 @@ namespace Alleza.Nup
                 {
                     return ParserErrors.ErrorNonCCM;
                 }
-                System.Threading.Thread.Sleep(100);
-                // The log is cleared on every pass, so a prompt only counts if it arrives complete
-                // within one 100 ms sleep. A prompt split across two reads is thrown away and the
-                // loop runs until the timeout.
+                // The log is cleared on every pass before the sleep, so a prompt only counts if it
+                // arrives complete within one 100 ms sleep. A prompt split across two reads is
+                // thrown away and the loop runs until the timeout.
                 Log = null;
+                System.Threading.Thread.Sleep(100);
             }
 
             // Gamma Version is displayed 
@@ -1164,10 +1164,10 @@ namespace Alleza.Nup
                 {
                     return ParserErrors.ErrorNonCCM;
                 }
-                System.Threading.Thread.Sleep(100);
                 // Same per-pass clearing as the first loop: the whole dump and its trailing prompt
                 // must land within one poll interval to be parsed.
                 Log = null;
+                System.Threading.Thread.Sleep(100);
             }
         }
 		/***************************************************
