@@ -5,6 +5,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Threading;
 
@@ -44,12 +45,13 @@ namespace FTD2XX_NET
         {
         }
 
-        // The card's two interfaces, then the other FTDI devices the board file lists
-        // ("ftdi <serial number>" lines), each at a location of its own.
+        // The card's two interfaces (none with a "card off" line), then the other FTDI devices
+        // the board file lists ("ftdi <serial number>" lines), each at a location of its own.
         static List<string> Devices()
         {
-            List<string> serials = new List<string> { "A", "B" };
-            foreach (string text in File.ReadAllLines(Board.FilePath()))
+            string[] lines = File.ReadAllLines(Board.FilePath());
+            List<string> serials = lines.Contains("card off") ? new List<string>() : new List<string> { "A", "B" };
+            foreach (string text in lines)
                 if (text.StartsWith("ftdi "))
                     serials.Add(text.Substring(5).Trim());
             return serials;
@@ -67,7 +69,7 @@ namespace FTD2XX_NET
             for (int i = 0; i < devicelist.Length && i < serials.Count; i++)
             {
                 devicelist[i] = new FT_DEVICE_INFO_NODE();
-                devicelist[i].LocId = i < 2 ? CardLocation + (uint)i : 0x100 + (uint)i;
+                devicelist[i].LocId = serials[0] == "A" && i < 2 ? CardLocation + (uint)i : 0x100 + (uint)i;
                 devicelist[i].SerialNumber = serials[i];
             }
             return FT_STATUS.FT_OK;

@@ -452,7 +452,8 @@ namespace Alleza.Tests
             });
         }
 
-        // The card is found by its "A" interface when other FTDI devices are plugged in too.
+        // The card is found by its "A" interface when other FTDI devices are plugged in too, and
+        // is not found when only those are.
         [Fact]
         public void CardIsFoundBesideOtherFtdiDevices()
         {
@@ -463,6 +464,10 @@ namespace Alleza.Tests
                 SerialInterface si = new SerialInterface();
                 Assert.Equal(FTD2XX_NET.FTDI.FT_STATUS.FT_OK, si.InitNS24());
                 Assert.Equal("529", si.NS24);
+
+                // Without the card, FTDI devices are there but none is the card's.
+                UseBoard(line => true, "card off", "ftdi FT01");
+                Assert.Equal(FTD2XX_NET.FTDI.FT_STATUS.FT_DEVICE_NOT_FOUND, new SerialInterface().InitNS24());
             }
             finally
             {

@@ -6,6 +6,7 @@ using System.IO;
 using System.IO.Ports;
 using System.Linq;
 using System.Runtime.InteropServices;
+using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using Alleza.CCM;
@@ -82,7 +83,7 @@ namespace Alleza.Tests
                 Directory.Delete(portDir, true);
             Directory.CreateDirectory(portDir);
             for (int i = 0; i < devices.Length; i++)
-                symlink(Port(devices[i]), Path.Combine(portDir, "ttyUSB" + i));
+                symlink(devices[i].StartsWith("/") ? devices[i] : Port(devices[i]), Path.Combine(portDir, "ttyUSB" + i));
             Environment.SetEnvironmentVariable("STANDIN_PORTS", portDir);
             try { return connect(); }
             finally { Environment.SetEnvironmentVariable("STANDIN_PORTS", null); }
@@ -251,6 +252,7 @@ namespace Alleza.Tests
             Payload p = new Payload(0x89, 0xCB, 0x00, 0x01);
             VideoFormat pf = p.ToVideoFormat;
             Assert.True(pf == new VideoFormat(VideoFormatBases.HD1080, VideoFrameRates.FrameRate60, VideoScans.Progressive));
+            Assert.Contains(pf, new HashSet<VideoFormat> { new VideoFormat(VideoFormatBases.HD1080, VideoFrameRates.FrameRate60, VideoScans.Progressive) });
             Assert.Equal(InputSDILevels._3GA, p.InputSDILevel);
             Assert.Equal(SamplingStructures.YCbCr422, p.SamplingStructure);
             Assert.Equal(BitDepths._10Bit, p.VideoBITDepth);
@@ -340,6 +342,10 @@ namespace Alleza.Tests
                 "w 0x2E " + (white.Cr >> 2), "w 0x2F 0" }, s.Received("X-CON"));
             rt.Mon.Disconnect();
             rt.bb.Disconnect();
+
+            // The step count is a power of two less two, none for 0.
+            rt.NumberOfStep = 0;
+            Assert.Equal(0, rt.NumberOfStep);
         }
 
         [Fact]
@@ -382,6 +388,33 @@ namespace Alleza.Tests
             Assert.False(new Diag().Connect(s.Port("NONE"), "X-CON"));
             Assert.False(s.Scan(new CS2000().Connect, "NONE"));
             Assert.False(s.Scan(new TRUEYE().Connect));
+
+            // A CS-2000 port that answers with empty lines is tried three times and closed; a
+            // CS-2000 that stops answering is disconnected all the same.
+            CS2000 cs = new CS2000();
+            Assert.False(s.Scan(cs.Connect, ScriptedPort("\r\n", "\r\n", "\r\n")));
+            Assert.False(cs.sp.IsOpen);
+            Assert.True(s.Scan(cs.Connect, ScriptedPort("OK00\r\n", "OK00\r\n")));
+            cs.Disconnect();
+            Assert.False(cs.IsConnected);
+        }
+
+        // A pseudo-terminal whose far end answers the lines it gets with these replies, one a
+        // line, and is silent after them.
+        static string ScriptedPort(params string[] replies)
+        {
+            int master, slave;
+            Assert.Equal(0, openpty(out master, out slave, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero));
+            new Thread(() =>
+            {
+                byte[] b = new byte[1];
+                foreach (string reply in replies)
+                {
+                    do read(master, b, (IntPtr)1); while (b[0] != 0x0A);
+                    write(master, Encoding.ASCII.GetBytes(reply), (IntPtr)reply.Length);
+                }
+            }) { IsBackground = true }.Start();
+            return Marshal.PtrToStringAnsi(ptsname(master));
         }
 
         [DllImport("libc")]
