@@ -187,7 +187,8 @@ namespace Alleza.Remote
         public virtual void Disconnect()
         {
             this.isConnected = false;
-            this.sp.Close();
+            if (this.sp != null)
+                this.sp.Close();
         }
         public virtual string spWrite(string msg)
         {

@@ -943,7 +943,8 @@ namespace Alleza.Remote
         {
             // The probe is told COM,0 before the base class closes the port; the reply is not
             // checked.
-            spWrite("COM,0\r");
+            if (sp != null)
+                spWrite("COM,0\r");
             base.Disconnect();
         }
         ~TRUEYE()
