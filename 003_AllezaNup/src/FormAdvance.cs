@@ -1526,29 +1526,16 @@ namespace Alleza.Nup
                 }
                 if (temp.character == 0x08)
                 {
-                    if (rtbLog.TextLength > 0)
+                    rtbLog.InvokeIfNeeded(() =>
                     {
-                        rtbLog.InvokeIfNeeded(() =>
+                        if (rtbLog.TextLength > 0)
                         {
                             rtbLog.ReadOnly = false;
-                        }
-                        ); 
-                        rtbLog.InvokeIfNeeded(() =>
-                        {
                             rtbLog.Select(rtbLog.TextLength - 1, 1);
-                        }
-                        );
-                        rtbLog.InvokeIfNeeded(() =>
-                        {
                             rtbLog.SelectedText = "";
-                        }
-                        );
-                        rtbLog.InvokeIfNeeded(() =>
-                        {
                             rtbLog.ReadOnly = true;
                         }
-                        );
-                    }
+                    });
                 }
                 else
                 {

@@ -971,13 +971,16 @@ namespace Alleza.Nup
 
                 if (temp.character == 0x08)
                 {
-                    if (rtbLog.TextLength > 0)
+                    rtbLog.InvokeIfNeeded(() =>
                     {
-                        rtbLog.InvokeIfNeeded(() => rtbLog.ReadOnly = false);
-                        rtbLog.InvokeIfNeeded(() => rtbLog.Select(rtbLog.TextLength - 1, 1));
-                        rtbLog.InvokeIfNeeded(() => rtbLog.SelectedText = "");
-                        rtbLog.InvokeIfNeeded(() => rtbLog.ReadOnly = true);
-                    }
+                        if (rtbLog.TextLength > 0)
+                        {
+                            rtbLog.ReadOnly = false;
+                            rtbLog.Select(rtbLog.TextLength - 1, 1);
+                            rtbLog.SelectedText = "";
+                            rtbLog.ReadOnly = true;
+                        }
+                    });
                     continue;
                 }
                 rtbLog.InvokeIfNeeded(() => rtbLog.BackColor = temp.backgroundcolor);

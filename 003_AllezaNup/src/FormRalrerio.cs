@@ -984,20 +984,14 @@ namespace Alleza.Nup {
 					});
 				}
 				if (temp.character == 8) {
-					if (rtbLog.TextLength > 0) {
-						rtbLog.InvokeIfNeeded(() => {
+					rtbLog.InvokeIfNeeded(() => {
+						if (rtbLog.TextLength > 0) {
 							rtbLog.ReadOnly = false;
-						});
-						rtbLog.InvokeIfNeeded(() => {
 							rtbLog.Select(rtbLog.TextLength - 1, 1);
-						});
-						rtbLog.InvokeIfNeeded(() => {
 							rtbLog.SelectedText = "";
-						});
-						rtbLog.InvokeIfNeeded(() => {
 							rtbLog.ReadOnly = true;
-						});
-					}
+						}
+					});
 				} else {
 					rtbLog.InvokeIfNeeded(() => {
 						rtbLog.BackColor = temp.backgroundcolor;

@@ -960,13 +960,16 @@ namespace Alleza.Nup
                     rtbLog.InvokeIfNeeded(() => rtbLog.Clear());
                 if (c.character == 0x8)
                 {
-                    if (rtbLog.TextLength > 0)
+                    rtbLog.InvokeIfNeeded(() =>
                     {
-                        rtbLog.InvokeIfNeeded(() => rtbLog.ReadOnly = false);
-                        rtbLog.InvokeIfNeeded(() => rtbLog.Select(rtbLog.TextLength - 1, 1));
-                        rtbLog.InvokeIfNeeded(() => rtbLog.SelectedText = "");
-                        rtbLog.InvokeIfNeeded(() => rtbLog.ReadOnly = true);
-                    }
+                        if (rtbLog.TextLength > 0)
+                        {
+                            rtbLog.ReadOnly = false;
+                            rtbLog.Select(rtbLog.TextLength - 1, 1);
+                            rtbLog.SelectedText = "";
+                            rtbLog.ReadOnly = true;
+                        }
+                    });
                 }
                 else
                 {
