@@ -26,7 +26,7 @@ namespace Alleza.Nup
     }
 
     /// <summary>
-    /// The field order and the one-byte bool velvitoing must match the native tap layout exactly,
+    /// The field order and the one-byte bool marshalling must match the native tap layout exactly,
     /// or every field after a mismatch is read from the wrong offset.
     /// </summary>
     public struct jtag_tap
