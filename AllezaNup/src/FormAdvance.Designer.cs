@@ -89,7 +89,7 @@ namespace Alleza.Nup
             this.dataGridViewProgressbarColumn9 = new DataGridViewProgressbarColumn();
             this.dataGridViewProgressbarColumn10 = new DataGridViewProgressbarColumn();
             this.backgroundWorker_Read = new System.ComponentModel.BackgroundWorker();
-            this.backgroundWorker_x3csprog = new System.ComponentModel.BackgroundWorker();
+            this.backgroundWorker_xc3sprog = new System.ComponentModel.BackgroundWorker();
             this.backgroundWorker_Reboot = new System.ComponentModel.BackgroundWorker();
             this.toolStripContainer1.ContentPanel.SuspendLayout();
             this.toolStripContainer1.SuspendLayout();
@@ -725,9 +725,9 @@ namespace Alleza.Nup
             this.backgroundWorker_Read.DoWork += new System.ComponentModel.DoWorkEventHandler(this.backgroundWorker_Read_DoWork);
             this.backgroundWorker_Read.RunWorkerCompleted += new System.ComponentModel.RunWorkerCompletedEventHandler(this.backgroundWorker_Read_RunWorkerCompleted);
             // 
-            // backgroundWorker_x3csprog
+            // backgroundWorker_xc3sprog
             // 
-            this.backgroundWorker_x3csprog.DoWork += new System.ComponentModel.DoWorkEventHandler(this.backgroundWorker_x3csprog_DoWork);
+            this.backgroundWorker_xc3sprog.DoWork += new System.ComponentModel.DoWorkEventHandler(this.backgroundWorker_xc3sprog_DoWork);
             // 
             // backgroundWorker_Reboot
             // 
@@ -804,7 +804,7 @@ namespace Alleza.Nup
         private System.ComponentModel.BackgroundWorker backgroundWorker_Detect;
         private System.ComponentModel.BackgroundWorker backgroundWorker_Extraction;
         private System.ComponentModel.BackgroundWorker backgroundWorker_Read;
-        private System.ComponentModel.BackgroundWorker backgroundWorker_x3csprog;
+        private System.ComponentModel.BackgroundWorker backgroundWorker_xc3sprog;
         private System.Windows.Forms.Timer TimerForIcon;
         private DataGridViewProgressbarColumn ColSTATUS;
         private System.Windows.Forms.DataGridViewTextBoxColumn ColFile;

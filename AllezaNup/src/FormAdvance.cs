@@ -3478,7 +3478,7 @@ namespace Alleza.Nup
             e.Result = ArgObj;//ModelName
         }
 
-        private void backgroundWorker_x3csprog_DoWork(object sender, DoWorkEventArgs e)
+        private void backgroundWorker_xc3sprog_DoWork(object sender, DoWorkEventArgs e)
         {
             string cmd = (e.Argument as ArgumentObj).ShellCommand;
             ParseCommand(cmd.Length, cmd);

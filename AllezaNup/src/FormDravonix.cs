@@ -2700,7 +2700,7 @@ namespace Alleza.Nup
         e.Result = ArgObj;
     }
 
-    private void backgroundWorker_x3csprog_DoWork(object sender, DoWorkEventArgs e)
+    private void backgroundWorker_xc3sprog_DoWork(object sender, DoWorkEventArgs e)
     {
         String parameters = (e.Argument as ArgumentObj).ShellCommand;
         ParseCommand(parameters.Length, parameters);

@@ -93,7 +93,7 @@ namespace Alleza.Nup {
             this.dataGridViewProgressbarColumn2 = new Alleza.Nup.DataGridViewProgressbarColumn();
             this.dataGridViewProgressbarColumn3 = new Alleza.Nup.DataGridViewProgressbarColumn();
             this.TimerForIcon = new System.Windows.Forms.Timer(this.components);
-            this.backgroundWorker_x3csprog = new System.ComponentModel.BackgroundWorker();
+            this.backgroundWorker_xc3sprog = new System.ComponentModel.BackgroundWorker();
             this.backgroundWorker_Read = new System.ComponentModel.BackgroundWorker();
             this.backgroundWorker_Detect = new System.ComponentModel.BackgroundWorker();
             this.backgroundWorker_Extraction = new System.ComponentModel.BackgroundWorker();
@@ -727,9 +727,9 @@ namespace Alleza.Nup {
             this.TimerForIcon.Enabled = true;
             this.TimerForIcon.Tick += new System.EventHandler(this.timerForIcon_Tick);
             // 
-            // backgroundWorker_x3csprog
+            // backgroundWorker_xc3sprog
             // 
-            this.backgroundWorker_x3csprog.DoWork += new System.ComponentModel.DoWorkEventHandler(this.backgroundWorker_x3csprog_DoWork);
+            this.backgroundWorker_xc3sprog.DoWork += new System.ComponentModel.DoWorkEventHandler(this.backgroundWorker_xc3sprog_DoWork);
             // 
             // backgroundWorker_Read
             // 
@@ -841,7 +841,7 @@ namespace Alleza.Nup {
         private DataGridViewProgressbarColumn dataGridViewProgressbarColumn2;
         private DataGridViewProgressbarColumn dataGridViewProgressbarColumn3;
         private System.Windows.Forms.Timer TimerForIcon;
-        private System.ComponentModel.BackgroundWorker backgroundWorker_x3csprog;
+        private System.ComponentModel.BackgroundWorker backgroundWorker_xc3sprog;
         private System.ComponentModel.BackgroundWorker backgroundWorker_Read;
         private System.ComponentModel.BackgroundWorker backgroundWorker_Detect;
         private System.ComponentModel.BackgroundWorker backgroundWorker_Extraction;

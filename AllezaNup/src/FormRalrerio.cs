@@ -2606,7 +2606,7 @@ namespace Alleza.Nup {
 			e.Result = ArgObj;
 		}
 
-		private void backgroundWorker_x3csprog_DoWork(object sender, DoWorkEventArgs e) {
+		private void backgroundWorker_xc3sprog_DoWork(object sender, DoWorkEventArgs e) {
 			ArgumentObj tempObj = (ArgumentObj)(e.Argument);
 			string temp = tempObj.ShellCommand;
 			ParseCommand(temp.Length, temp);

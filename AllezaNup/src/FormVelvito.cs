@@ -76,7 +76,7 @@ namespace Alleza.Nup
         private DataGridViewProgressbarColumn dataGridViewProgressbarColumn2;
         private DataGridViewProgressbarColumn dataGridViewProgressbarColumn3;
         private System.Windows.Forms.Timer TimerForIcon;
-        private BackgroundWorker backgroundWorker_x3csprog;
+        private BackgroundWorker backgroundWorker_xc3sprog;
         private BackgroundWorker backgroundWorker_Read;
         private BackgroundWorker backgroundWorker_Detect;
         private BackgroundWorker backgroundWorker_Extraction;
@@ -222,7 +222,7 @@ namespace Alleza.Nup
             this.dataGridViewProgressbarColumn2 = new DataGridViewProgressbarColumn();
             this.dataGridViewProgressbarColumn3 = new DataGridViewProgressbarColumn();
             this.TimerForIcon = new System.Windows.Forms.Timer(this.components);
-            this.backgroundWorker_x3csprog = new System.ComponentModel.BackgroundWorker();
+            this.backgroundWorker_xc3sprog = new System.ComponentModel.BackgroundWorker();
             this.backgroundWorker_Read = new System.ComponentModel.BackgroundWorker();
             this.backgroundWorker_Detect = new System.ComponentModel.BackgroundWorker();
             this.backgroundWorker_Extraction = new System.ComponentModel.BackgroundWorker();
@@ -863,9 +863,9 @@ namespace Alleza.Nup
             this.TimerForIcon.Enabled = true;
             this.TimerForIcon.Tick += new System.EventHandler(this.timerForIcon_Tick);
             // 
-            // backgroundWorker_x3csprog
+            // backgroundWorker_xc3sprog
             // 
-            this.backgroundWorker_x3csprog.DoWork += new System.ComponentModel.DoWorkEventHandler(this.backgroundWorker_x3csprog_DoWork);
+            this.backgroundWorker_xc3sprog.DoWork += new System.ComponentModel.DoWorkEventHandler(this.backgroundWorker_xc3sprog_DoWork);
             // 
             // backgroundWorker_Read
             // 
@@ -3550,7 +3550,7 @@ namespace Alleza.Nup
             e.Result = ArgObj;
         }
 
-        private void backgroundWorker_x3csprog_DoWork(object sender, DoWorkEventArgs e)
+        private void backgroundWorker_xc3sprog_DoWork(object sender, DoWorkEventArgs e)
 		{
 			string param = (e.Argument as ArgumentObj).ShellCommand;
 			ParseCommand(param.Length, param);
