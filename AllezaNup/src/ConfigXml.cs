@@ -985,7 +985,7 @@ namespace Alleza.Nup
 			char[] rData;
 
 			// Reads at most 1024 characters of the description file. Text past that is ignored.
-			rData = br.ReadChars((int)1024);
+			rData = br.ReadChars(1024);
 
 			string descriptionString = new string(rData);
 
@@ -1006,7 +1006,7 @@ namespace Alleza.Nup
 			FileStream fs = new FileStream(this.ModelDescrptionPath,FileMode.Open, FileAccess.Read);
 			BinaryReader br = new BinaryReader(fs);			
 			char[] rData;
-			rData = br.ReadChars((int)1024);
+			rData = br.ReadChars(1024);
 			string descriptionString = new string(rData);
 
 			string[] lineString =  descriptionString.Split('\n');
@@ -1038,7 +1038,7 @@ namespace Alleza.Nup
 			FileStream fs = new FileStream(this.ModelDescrptionPath,FileMode.Open, FileAccess.Read);
 			BinaryReader br = new BinaryReader(fs);			
 			char[] rData;
-			rData = br.ReadChars((int)1024);
+			rData = br.ReadChars(1024);
 			string descriptionString = new string(rData);
 
 			string[] lineString =  descriptionString.Split('\n');
@@ -1069,7 +1069,7 @@ namespace Alleza.Nup
 			BinaryReader br = new BinaryReader(fs);			
 			char[] rData;
 
-			rData = br.ReadChars((int)1024);
+			rData = br.ReadChars(1024);
 
 			string descriptionString = new string(rData);
 
@@ -1099,7 +1099,7 @@ namespace Alleza.Nup
 			BinaryReader br = new BinaryReader(fs);			
 			char[] rData;
 
-			rData = br.ReadChars((int)1024);
+			rData = br.ReadChars(1024);
 
 			string descriptionString = new string(rData);
 
@@ -1132,7 +1132,7 @@ namespace Alleza.Nup
 			VersionInfo detectedVersion = new VersionInfo();
 			char[] rData;
 
-			rData = br.ReadChars((int)1024);
+			rData = br.ReadChars(1024);
 
 			string descriptionString = new string(rData);
 

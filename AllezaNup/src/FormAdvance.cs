@@ -596,7 +596,7 @@ namespace Alleza.Nup
 
                     int osize = 0;
 
-                    while ((osize = st.Read(by, 0, (int)by.Length)) > 0)
+                    while ((osize = st.Read(by, 0, by.Length)) > 0)
                     {
                         fs.Write(by, 0, osize);
                     }
@@ -1276,7 +1276,7 @@ namespace Alleza.Nup
                 serialinterface.GetDeviceInfo();
                 if (serialinterface.ModelName != null)
                 {
-                    PackagesInfo target = (PackagesInfo)mConfig.mPackageList[(string)serialinterface.ModelName];
+                    PackagesInfo target = (PackagesInfo)mConfig.mPackageList[serialinterface.ModelName];
                     if (target == null)
                     {
                         DisplayStatus(0, string.Format("Error: " + mConfig.UpdateReleaseOption + " Package for {0} is not available\n\r", serialinterface.ModelName), LogLevels.User);

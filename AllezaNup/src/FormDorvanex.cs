@@ -1232,7 +1232,7 @@ namespace Alleza.Nup
             if (dgvInformation.RowCount != 0)
             {
                 dgvInformation.InvokeIfNeeded(() =>
-                    dgvInformation.Rows[(int)ArgObj.Index].Cells["ColStatus"].Value = ipg);
+                    dgvInformation.Rows[ArgObj.Index].Cells["ColStatus"].Value = ipg);
             }
         }
         private void CallBackPrintLogDll(IntPtr priv, string file, int line, string function, string msg)
@@ -1295,7 +1295,7 @@ namespace Alleza.Nup
                 DisplayStatus(0, string.Format("Downloading {0} from server....", filename), LogLevels.User);
                 using (FileStream fs = new FileStream(fileName, FileMode.CreateNew))
                 {
-                    BinaryWriter w = new BinaryWriter(fs as Stream);
+                    BinaryWriter w = new BinaryWriter(fs);
                     HttpWebRequest request;
 
                     if (option == "deviceDB")
@@ -1463,7 +1463,7 @@ namespace Alleza.Nup
 
             for(int i=0;i<Idcode.Length;i++)
             {
-                Idcode[i] = ((JTAGInfo)serialinterface.JTAGTaps[i]).IDCode;
+                Idcode[i] = serialinterface.JTAGTaps[i].IDCode;
             }
              mConfig.CreateModelListByChain(Idcode);
             if (comboBoxModelList.Items != null)
@@ -1603,11 +1603,11 @@ namespace Alleza.Nup
                     foreach (FileXmlInfo tempfile in packageinfo.FileList)
                     {
                     string[] splitedstring = tempfile.name.Split('\\');
-                    if (splitedstring[splitedstring.Count() - 1] == dgvInformation.Rows[(int)row].Cells["ColFile"].Value.ToString())
+                    if (splitedstring[splitedstring.Count() - 1] == dgvInformation.Rows[row].Cells["ColFile"].Value.ToString())
                     {
-                        dgvInformation.InvokeIfNeeded(() => dgvInformation.Rows[(int)row].Cells["ColDetect"].Value = tempfile.DetectedVersion.ToString() == "0.0.0.0" ? "Unknown" : tempfile.DetectedVersion.ToString());
-                        dgvInformation.InvokeIfNeeded(() => dgvInformation.Rows[(int)row].Selected = true);
-                        dgvInformation.InvokeIfNeeded(() => dgvInformation.Rows[(int)row].DefaultCellStyle.SelectionBackColor = Color.DeepSkyBlue);
+                        dgvInformation.InvokeIfNeeded(() => dgvInformation.Rows[row].Cells["ColDetect"].Value = tempfile.DetectedVersion.ToString() == "0.0.0.0" ? "Unknown" : tempfile.DetectedVersion.ToString());
+                        dgvInformation.InvokeIfNeeded(() => dgvInformation.Rows[row].Selected = true);
+                        dgvInformation.InvokeIfNeeded(() => dgvInformation.Rows[row].DefaultCellStyle.SelectionBackColor = Color.DeepSkyBlue);
                     }
                     }
                     break;
@@ -1615,12 +1615,12 @@ namespace Alleza.Nup
                     foreach (FileXmlInfo tempfile in packageinfo.FileList)
                     {
                         string[] splitedstring = tempfile.name.Split('\\');
-                        if (splitedstring[splitedstring.Count() - 1] == dgvInformation.Rows[(int)row].Cells["ColFile"].Value.ToString())
+                        if (splitedstring[splitedstring.Count() - 1] == dgvInformation.Rows[row].Cells["ColFile"].Value.ToString())
                         {
-                            dgvInformation.InvokeIfNeeded(() => dgvInformation.Rows[(int)row].Cells["ColLatest"].Value = tempfile.UpdatedVersion.ToString());
-                            dgvInformation.InvokeIfNeeded(() => dgvInformation.Rows[(int)row].DefaultCellStyle.SelectionBackColor = Color.Black);
-                            dgvInformation.InvokeIfNeeded(() => dgvInformation.Rows[(int)row].Cells["ColStatus"].Value = 0);
-                            dgvInformation.InvokeIfNeeded(() => ((DataGridViewProgressbarCell)dgvInformation.Rows[(int)row].Cells["ColStatus"]).DrawText = "OK");
+                            dgvInformation.InvokeIfNeeded(() => dgvInformation.Rows[row].Cells["ColLatest"].Value = tempfile.UpdatedVersion.ToString());
+                            dgvInformation.InvokeIfNeeded(() => dgvInformation.Rows[row].DefaultCellStyle.SelectionBackColor = Color.Black);
+                            dgvInformation.InvokeIfNeeded(() => dgvInformation.Rows[row].Cells["ColStatus"].Value = 0);
+                            dgvInformation.InvokeIfNeeded(() => ((DataGridViewProgressbarCell)dgvInformation.Rows[row].Cells["ColStatus"]).DrawText = "OK");
                             serialinterface.UdatedVersion = tempfile.UpdatedVersion.ToString();
                         }
                     }
@@ -1629,12 +1629,12 @@ namespace Alleza.Nup
                     foreach (FileXmlInfo tempfile in packageinfo.FileList)
                     {
                         string[] splitedstring = tempfile.name.Split('\\');
-                        if (splitedstring[splitedstring.Count() - 1] == dgvInformation.Rows[(int)row].Cells["ColFile"].Value.ToString())
+                        if (splitedstring[splitedstring.Count() - 1] == dgvInformation.Rows[row].Cells["ColFile"].Value.ToString())
                         {
-                            dgvInformation.InvokeIfNeeded(() => dgvInformation.Rows[(int)row].Cells["ColLatest"].Value = tempfile.UpdatedVersion.ToString());
-                            dgvInformation.InvokeIfNeeded(() => dgvInformation.Rows[(int)row].DefaultCellStyle.SelectionBackColor = Color.Black);
-                            dgvInformation.InvokeIfNeeded(() => dgvInformation.Rows[(int)row].Cells["ColStatus"].Value = 0);
-                            dgvInformation.InvokeIfNeeded(() => ((DataGridViewProgressbarCell)dgvInformation.Rows[(int)row].Cells["ColStatus"]).DrawText = "FAIL");
+                            dgvInformation.InvokeIfNeeded(() => dgvInformation.Rows[row].Cells["ColLatest"].Value = tempfile.UpdatedVersion.ToString());
+                            dgvInformation.InvokeIfNeeded(() => dgvInformation.Rows[row].DefaultCellStyle.SelectionBackColor = Color.Black);
+                            dgvInformation.InvokeIfNeeded(() => dgvInformation.Rows[row].Cells["ColStatus"].Value = 0);
+                            dgvInformation.InvokeIfNeeded(() => ((DataGridViewProgressbarCell)dgvInformation.Rows[row].Cells["ColStatus"]).DrawText = "FAIL");
                             serialinterface.UdatedVersion = tempfile.UpdatedVersion.ToString();
                         }}
                     break;
@@ -1642,12 +1642,12 @@ namespace Alleza.Nup
                     foreach (FileXmlInfo tempfile in packageinfo.FileList)
                     {
                         string[] splitedstring = tempfile.name.Split('\\');
-                        if (splitedstring[splitedstring.Count() - 1] == dgvInformation.Rows[(int)row].Cells["ColFile"].Value.ToString())
+                        if (splitedstring[splitedstring.Count() - 1] == dgvInformation.Rows[row].Cells["ColFile"].Value.ToString())
                         {
-                            dgvInformation.InvokeIfNeeded(() => dgvInformation.Rows[(int)row].Cells["ColLatest"].Value = tempfile.DetectedVersion.ToString());
-                            dgvInformation.InvokeIfNeeded(() => dgvInformation.Rows[(int)row].DefaultCellStyle.SelectionBackColor = Color.Black);
-                            dgvInformation.InvokeIfNeeded(() => dgvInformation.Rows[(int)row].Cells["ColStatus"].Value = 0);
-                            dgvInformation.InvokeIfNeeded(() => ((DataGridViewProgressbarCell)dgvInformation.Rows[(int)row].Cells["ColStatus"]).DrawText = "OK");
+                            dgvInformation.InvokeIfNeeded(() => dgvInformation.Rows[row].Cells["ColLatest"].Value = tempfile.DetectedVersion.ToString());
+                            dgvInformation.InvokeIfNeeded(() => dgvInformation.Rows[row].DefaultCellStyle.SelectionBackColor = Color.Black);
+                            dgvInformation.InvokeIfNeeded(() => dgvInformation.Rows[row].Cells["ColStatus"].Value = 0);
+                            dgvInformation.InvokeIfNeeded(() => ((DataGridViewProgressbarCell)dgvInformation.Rows[row].Cells["ColStatus"]).DrawText = "OK");
                         }
                     }
                     break;
@@ -1816,7 +1816,7 @@ namespace Alleza.Nup
             PackagesInfo packageinfo;
             ArrayList emdDevice = serialinterface.GetDeviceInfo();
             packageinfo = (PackagesInfo)mConfig.mPackageList[serialinterface.ModelName];
-            switch ((ArgumentObj.ModelSelections)argObj.modelSelections)
+            switch (argObj.modelSelections)
             {
                 case ArgumentObj.ModelSelections.ManualSelction:
                     if (packageinfo != null)
@@ -2257,7 +2257,7 @@ namespace Alleza.Nup
             // IP00CX는 rescan시 PLL 재설정 필요함
             for (count = 0; count < serialinterface.jtagtaps.Count; count++)
             {
-                if (((JTAGInfo)serialinterface.jtagtaps[count]).ChipName == "ip00cx")
+                if (serialinterface.jtagtaps[count].ChipName == "ip00cx")
                 {
                     strError = "set init";
                     
@@ -2271,7 +2271,7 @@ namespace Alleza.Nup
                     {
                         return false;
                     }
-                        strError = "set halt 5 " + ((JTAGInfo)serialinterface.jtagtaps[count]).ChipName + ".cpu";
+                        strError = "set halt 5 " + serialinterface.jtagtaps[count].ChipName + ".cpu";
                     if ((errcode =ParseCommand(strError.Length, strError))!= ProgramErrors.OK)
                     {
                         return false;
@@ -2516,7 +2516,7 @@ namespace Alleza.Nup
                 File.Delete(mConfig.ModelTempDescrptionPath);
             }
             FileStream fs = new FileStream(mConfig.ModelTempDescrptionPath, FileMode.CreateNew);
-            BinaryWriter w = new BinaryWriter(fs as Stream);
+            BinaryWriter w = new BinaryWriter(fs);
                 string n = serialinterface.ModelName;
                 string release = ((PackagesInfo)mConfig.mPackageList[n]).Package.release;
                 string version = ((PackagesInfo)mConfig.mPackageList[n]).Note.version.ToString();
@@ -3267,11 +3267,11 @@ namespace Alleza.Nup
                                     str = "set flash config " + fileinfo1.FlashLoader + " 0x100000 0x20000 0x0 0x100000 enable";
                                     programResult = ParseCommand(str.Length, str);
                                 }
-                                str = "set flash prog " + target.name + ".cpu erase unlock \"" + dgvInformation.Rows[index].Cells["ColRemark"].Value.ToString() + "\" " + fileinfo1.Base + " " + dgvInformation.Rows[(int)index].Cells["ColFileType"].Value.ToString();
+                                str = "set flash prog " + target.name + ".cpu erase unlock \"" + dgvInformation.Rows[index].Cells["ColRemark"].Value.ToString() + "\" " + fileinfo1.Base + " " + dgvInformation.Rows[index].Cells["ColFileType"].Value.ToString();
                                 programResult = ParseCommand(str.Length, str);
                                 if (programResult == ProgramErrors.OK)
                                 {
-                                    str = "set flash verify \"" + dgvInformation.Rows[index].Cells["ColRemark"].Value.ToString() + "\" " + fileinfo1.Base + " " + dgvInformation.Rows[(int)index].Cells["ColFileType"].Value.ToString();
+                                    str = "set flash verify \"" + dgvInformation.Rows[index].Cells["ColRemark"].Value.ToString() + "\" " + fileinfo1.Base + " " + dgvInformation.Rows[index].Cells["ColFileType"].Value.ToString();
                                     programResult = ParseCommand(str.Length, str);
                                     if (programResult == ProgramErrors.OK)
                                     {
@@ -3580,7 +3580,7 @@ namespace Alleza.Nup
                         }
                             break;
                         case ZipErrors.ErrorFatal:
-                            DisplayStatus(0, string.Format("Zip Error code:{0}\n\r", ((ZipErrors)err).ToString()), LogLevels.DebugSave);
+                            DisplayStatus(0, string.Format("Zip Error code:{0}\n\r", err.ToString()), LogLevels.DebugSave);
                             mConfig.IsLocalUpdate = false;
                             mConfig.IsExistXML = false;
                             if (File.Exists(mConfig.DefaultXmlPath + filename))
@@ -3590,7 +3590,7 @@ namespace Alleza.Nup
                             ArgObj.ExtractionStatus = ZipErrors.ErrorFatal;
                             break;
                         default:
-                            DisplayStatus(0, string.Format("Zip Error code:{0}\n\r", ((ZipErrors)err).ToString()), LogLevels.DebugSave);
+                            DisplayStatus(0, string.Format("Zip Error code:{0}\n\r", err.ToString()), LogLevels.DebugSave);
                             ArgObj.ExtractionStatus = ZipErrors.Unknown;
                             break;
                     }

@@ -890,7 +890,7 @@ namespace Alleza.Nup
 
             PackagesInfo packages = (PackagesInfo)mConfig.mPackageList[serialinterface.ModelName];
             foreach (FileXmlInfo temp in packages.FileList)
-                if (filename == temp.name) return (FileXmlInfo)temp;
+                if (filename == temp.name) return temp;
             return null;
         }
 
@@ -1170,7 +1170,7 @@ namespace Alleza.Nup
                 {
                     string[] filename_version = filename.Split('.');
                     DisplayStatus(0, string.Format("Error: " + mConfig.UpdateReleaseOption + " " + filename_version[3] + "." + filename_version[4] + "." + filename_version[5] + "." + filename_version[6] +". Package is not compatible with the {0}\n\r", serialinterface.ModelName), LogLevels.User);
-                    return (FormDravonix.ZipErrors)ZipErrors.UserStop;
+                    return ZipErrors.UserStop;
                 }
             }
             DisplayStatus(0, string.Format("{0}\n\r", (ZipErrors)p.ExitCode), LogLevels.User);
@@ -2139,7 +2139,7 @@ namespace Alleza.Nup
         {
             throw new FileNotFoundException();
         }
-        string chipname = serialinterface.jtagtaps[(int)Convert.ToByte(dgvInformation.Rows[Index].Cells["ColTapPosition"].Value)].ChipName;
+        string chipname = serialinterface.jtagtaps[Convert.ToByte(dgvInformation.Rows[Index].Cells["ColTapPosition"].Value)].ChipName;
         Target target = mConfig.GetTargetInfo(chipname);
 
         ProgramErrors Result = ProgramErrors.OK;
@@ -2194,7 +2194,7 @@ namespace Alleza.Nup
                     // if not support, do loader programming
                     if (serialinterface.IsSPIFLASH)
                     {
-                        portname = "set xc3sprog -c " + cable + " -p " + tapposition + " -I \"" + mConfig.DefaultXmlPath + serialinterface.jtagtaps[(int)Convert.ToByte(dgvInformation.Rows[Index].Cells["ColTapPosition"].Value)].ChipName + ".loader.bit\" \"" + filename + "|w|0|BIT\"";
+                        portname = "set xc3sprog -c " + cable + " -p " + tapposition + " -I \"" + mConfig.DefaultXmlPath + serialinterface.jtagtaps[Convert.ToByte(dgvInformation.Rows[Index].Cells["ColTapPosition"].Value)].ChipName + ".loader.bit\" \"" + filename + "|w|0|BIT\"";
                         Result = ParseCommand(portname.Length, portname);
                     }
                     if (Result == ProgramErrors.OK)

@@ -207,7 +207,7 @@ namespace Alleza.Nup
 
             // Update status table
             if (dgvInformation.RowCount != 0)
-                dgvInformation.InvokeIfNeeded(() => dgvInformation.Rows[(int)ArgObj.Index].Cells["ColStatus"].Value = ipg);
+                dgvInformation.InvokeIfNeeded(() => dgvInformation.Rows[ArgObj.Index].Cells["ColStatus"].Value = ipg);
         }
 
         /// <summary>
@@ -998,7 +998,7 @@ namespace Alleza.Nup
 
         public void SetTabSize(int space)
         {
-            int[] a = { (int)space * 4 };
+            int[] a = { space * 4 };
             SendMessage(rtbLog.Handle, EM_SETTABSTOPS, a.Length, a);
         }
         #endregion

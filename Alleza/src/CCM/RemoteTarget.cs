@@ -456,7 +456,7 @@ namespace Alleza.CCM
                 // log2(value + 1) picks the largest such power not above value + 1, but at least 2. Examples: 30
                 // gives log2(31) = 4.95, then 16, so 14 steps. 31 gives log2(32) = 5, then 32, so
                 // 30 steps. 62 gives log2(63) = 5.98, then 32, so 30 steps.
-                double temp1 = Math.Log((double)(value + 1), (double)2);
+                double temp1 = Math.Log(value + 1, 2);
                 temp1 = Math.Max((int)temp1, 1);
                 value = (ushort)Math.Pow(2, temp1);
                 // The stored step count can differ from the value assigned. Read it back rather
