@@ -160,7 +160,7 @@ namespace Alleza.Nup
             else
             {
                 update = true;
-                return 99;
+                return Difference.ALWAYSUPDATE;
             }
             update = false;
             return 1;

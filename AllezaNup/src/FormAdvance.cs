@@ -1322,7 +1322,7 @@ namespace Alleza.Nup
                     {
                         foreach (FileXmlInfo file in target.FileList)
                         {
-                            if (file.CompareVesion(null) == 99)
+                            if (file.CompareVesion(null) == FileXmlInfo.Difference.ALWAYSUPDATE)
                             {
                                 string filename = file.name;
                                 string chipname = file.devid.Split('_')[0];
@@ -2247,24 +2247,24 @@ namespace Alleza.Nup
             /**Setting Working Area*/
             string cmd = "set init";
             prev = FormAdvance.ParseCommand(cmd.Length, cmd);
-            if (prev != 0)
+            if (prev != ProgramErrors.OK)
                 return prev;
             cmd = "set examine";
             prev = FormAdvance.ParseCommand(cmd.Length, cmd);
-            if (prev != 0)
+            if (prev != ProgramErrors.OK)
                 return prev;
             cmd = "set halt 5 " + db.name + ".cpu";
             prev = FormAdvance.ParseCommand(cmd.Length, cmd);
-            if (prev != 0)
+            if (prev != ProgramErrors.OK)
                 return prev;
 
             cmd = "set flash prog " + db.name + ".cpu erase unlock \"" + mConfig.ModelTempDescrptionPath + "\"" + " " + bank.Base + " bin";
             prev = FormAdvance.ParseCommand(cmd.Length, cmd);
-            if (prev != 0)
+            if (prev != ProgramErrors.OK)
                 return prev;
             cmd = "set resume";
             prev = FormAdvance.ParseCommand(cmd.Length, cmd);
-            if (prev != 0)
+            if (prev != ProgramErrors.OK)
                 return prev;
             return prev;
         }
@@ -2973,7 +2973,7 @@ namespace Alleza.Nup
                         AttachChain();
                     }
                     
-                    if (prev != 0)
+                    if (prev != ProgramErrors.OK)
                     {
                         DetachChain();
                         AttachChain();
@@ -3058,7 +3058,7 @@ namespace Alleza.Nup
                         }
                     }
 
-                if (prev != 0)
+                if (prev != ProgramErrors.OK)
                 {
                     ArgObj.isFinished = true;
                     return;
@@ -3497,15 +3497,15 @@ namespace Alleza.Nup
 
             string cmd = "set init";
             prev = FormAdvance.ParseCommand(cmd.Length, cmd);
-            if (prev != 0)
+            if (prev != ProgramErrors.OK)
                 return;
             cmd = "set examine";
             prev = FormAdvance.ParseCommand(cmd.Length, cmd);
-            if (prev != 0)
+            if (prev != ProgramErrors.OK)
                 return;
             cmd = "set halt 5 " + db.name + ".cpu";
             prev = FormAdvance.ParseCommand(cmd.Length, cmd);
-            if (prev != 0)
+            if (prev != ProgramErrors.OK)
                 return;
             if (ArgObj.Flash == "flash1")
             {

@@ -1592,7 +1592,7 @@ namespace Alleza.Nup
         {
             dgvInformation.InvokeIfNeeded(() => dgvInformation.Rows[row].Cells["ColResult"].Value = result);
 
-            if ((int)argObj.modes == (int)UpdateOptions.Manual) return;
+            if (argObj.modes == UpdateOptions.Manual) return;
 
             serialinterface.GetDeviceInfo();
 
@@ -1823,7 +1823,7 @@ namespace Alleza.Nup
                     {
                         foreach (FileXmlInfo fileinfo in packageinfo.FileList)
                         {
-                            if (fileinfo.CompareVesion(null) == 99)
+                            if (fileinfo.CompareVesion(null) == FileXmlInfo.Difference.ALWAYSUPDATE)
                             {
                                 string strfilenames = fileinfo.name;
 
@@ -1897,7 +1897,7 @@ namespace Alleza.Nup
         private FileXmlInfo GetFileinfo(string filename,ArgumentObj argObj)
         {
                     
-            if ((int)argObj.modes == (int)UpdateOptions.Manual) return null;
+            if (argObj.modes == UpdateOptions.Manual) return null;
 
             PackagesInfo packageinfo = (PackagesInfo)mConfig.mPackageList[serialinterface.ModelName];
             foreach (FileXmlInfo fileinfo in packageinfo.FileList) 
@@ -3344,7 +3344,7 @@ namespace Alleza.Nup
                 e.Result = ArgObj;
                 return;
             }
-            if ((int)ArgObj.modelSelections == (int)ArgumentObj.ModelSelections.DiagSelection)
+            if (ArgObj.modelSelections == ArgumentObj.ModelSelections.DiagSelection)
             {
                 ActivateControl(false);
                 ushort index = 0;
@@ -3454,7 +3454,7 @@ namespace Alleza.Nup
 
         private void backgroundWorker_Detect_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            if ((int)ArgObj.modelSelections == (int)ArgumentObj.ModelSelections.DiagSelection)
+            if (ArgObj.modelSelections == ArgumentObj.ModelSelections.DiagSelection)
             {
                 mConfig.IsModelChanged = true;
                 UpdateModelList(!checkBoxManual.Checked);

@@ -352,7 +352,7 @@ namespace Alleza.Nup
             try
             {
                 if (!Directory.Exists(mConfig.DefaultXmlPath)) Directory.CreateDirectory(mConfig.DefaultXmlPath);
-                if ((err = DownloadFilefromSelrerex(mConfig.PackageXmlName, (Text.Split(' ')[0] == "Nup") ? "":("U=" + serialinterface.OEM))) == 0)
+                if ((err = DownloadFilefromSelrerex(mConfig.PackageXmlName, (Text.Split(' ')[0] == "Nup") ? "":("U=" + serialinterface.OEM))) == DownloadErrors.OK)
                 {
                     tempDoc.Load(mConfig.DefaultXmlPath + mConfig.PackageXmlName);
                     XPathNavigator nav = tempDoc.DocumentElement.CreateNavigator();
@@ -362,13 +362,13 @@ namespace Alleza.Nup
                     switch (Text.Split(' ')[0])
                     {
                         case "Nup":
-                            if ((err = DownloadFilefromSelrerex(mConfig.ModelXmlName, "U=" + serialinterface.OEM + "&C=M")) == 0)
+                            if ((err = DownloadFilefromSelrerex(mConfig.ModelXmlName, "U=" + serialinterface.OEM + "&C=M")) == DownloadErrors.OK)
                             {
                                 tempDoc.Load(mConfig.DefaultXmlPath + mConfig.ModelXmlName);
                                 msgDefinedDate = tempDoc.DocumentElement.CreateNavigator().Select("/DOC").Current.GetAttribute("date", "");
                                 DisplayStatus(0, string.Format("Success...Update date:{0}\n\r", msgDefinedDate), LogLevels.DebugSave);
                             
-                                if ((err = DownloadFilefromSelrerex(mConfig.MarsahllModelXmlName, "U=velvito&C=M")) == 0)
+                                if ((err = DownloadFilefromSelrerex(mConfig.MarsahllModelXmlName, "U=velvito&C=M")) == DownloadErrors.OK)
                                 {
                                     tempDoc.Load(mConfig.DefaultXmlPath + mConfig.MarsahllModelXmlName);
                                     msgDefinedDate = tempDoc.DocumentElement.CreateNavigator().Select("/DOC").Current.GetAttribute("date", "");
@@ -376,7 +376,7 @@ namespace Alleza.Nup
                                 }
                                 else return err;
 
-                                if ((err = DownloadFilefromSelrerex(mConfig.RalrerioModelXmlName, "U=ralrerio&C=M")) == 0)
+                                if ((err = DownloadFilefromSelrerex(mConfig.RalrerioModelXmlName, "U=ralrerio&C=M")) == DownloadErrors.OK)
                                 {
                                     tempDoc.Load(mConfig.DefaultXmlPath + mConfig.RalrerioModelXmlName);
                                     msgDefinedDate = tempDoc.DocumentElement.CreateNavigator().Select("/DOC").Current.GetAttribute("date", "");
@@ -385,7 +385,7 @@ namespace Alleza.Nup
                                 }
                                 else return err;
 
-                                if ((err = DownloadFilefromSelrerex(mConfig.DravonixModelXmlName, "U=dravonix&C=M")) == 0)
+                                if ((err = DownloadFilefromSelrerex(mConfig.DravonixModelXmlName, "U=dravonix&C=M")) == DownloadErrors.OK)
                                 {
                                     tempDoc.Load(mConfig.DefaultXmlPath + mConfig.DravonixModelXmlName);
                                     msgDefinedDate = tempDoc.DocumentElement.CreateNavigator().Select("/DOC").Current.GetAttribute("date", "");
@@ -394,7 +394,7 @@ namespace Alleza.Nup
                                 }
                                 else return err;
 
-                                if ((err = DownloadFilefromSelrerex(mConfig.IxrinoModelXmlName, "U=ixrino&C=M")) == 0)
+                                if ((err = DownloadFilefromSelrerex(mConfig.IxrinoModelXmlName, "U=ixrino&C=M")) == DownloadErrors.OK)
                                 {
                                     tempDoc.Load(mConfig.DefaultXmlPath + mConfig.IxrinoModelXmlName);
                                     msgDefinedDate = tempDoc.DocumentElement.CreateNavigator().Select("/DOC").Current.GetAttribute("date", "");
@@ -406,7 +406,7 @@ namespace Alleza.Nup
                             else return err;
                             break;
                         default:
-                            if ((err = DownloadFilefromSelrerex(mConfig.ModelXmlName, "U=" + serialinterface.OEM + "&C=M")) == 0)
+                            if ((err = DownloadFilefromSelrerex(mConfig.ModelXmlName, "U=" + serialinterface.OEM + "&C=M")) == DownloadErrors.OK)
                             {
                                 tempDoc.Load(mConfig.DefaultXmlPath + mConfig.ModelXmlName);
                                 msgDefinedDate = tempDoc.DocumentElement.CreateNavigator().Select("/DOC").Current.GetAttribute("date", "");
@@ -416,7 +416,7 @@ namespace Alleza.Nup
                             break;
                     }
                     
-                    if ((err = DownloadFilefromSelrerex(mConfig.DeviceXmlName, "deviceDB")) == 0)
+                    if ((err = DownloadFilefromSelrerex(mConfig.DeviceXmlName, "deviceDB")) == DownloadErrors.OK)
                     {
                         tempDoc.Load(mConfig.DefaultXmlPath + mConfig.DeviceXmlName);
                         msgDefinedDate = tempDoc.DocumentElement.CreateNavigator().Select("/DOC").Current.GetAttribute("date", "");
@@ -824,7 +824,7 @@ namespace Alleza.Nup
                     {
                         foreach (FileXmlInfo temp in packages.FileList)
                         {
-                            if (temp.CompareVesion(null) == 99)
+                            if (temp.CompareVesion(null) == FileXmlInfo.Difference.ALWAYSUPDATE)
                             {
                                 string filename = temp.name;
                                 string chipname = temp.devid.Split('_')[0];

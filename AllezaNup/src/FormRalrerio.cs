@@ -840,7 +840,7 @@ namespace Alleza.Nup {
 				case ArgumentObj.ModelSelections.ManualSelction:
 					if (packageListCopyRef != null) {
 						foreach (FileXmlInfo tempfile in packageListCopyRef.FileList) {
-							if (tempfile.CompareVesion(null) == 99) {
+							if (tempfile.CompareVesion(null) == FileXmlInfo.Difference.ALWAYSUPDATE) {
 								string filename = tempfile.name;
 								string strchipname = tempfile.devid.Split('_')[0];
 								state = AddFiles(filename, strchipname, "Unknown", tempfile.LatestVersion.ToString(), (tempfile.order - 1).ToString(), true);
@@ -1855,7 +1855,7 @@ namespace Alleza.Nup {
 					for (i = 0; i < ENTER_DEBUGGER_RETRY; i++){
 						temp = serialinterface.EnterDebugger();
 						Thread.Sleep(10);
-						if (temp == 0){
+						if (temp == ParserErrors.ErrorOK){
 							break;
 						}
 					}
@@ -2339,7 +2339,7 @@ namespace Alleza.Nup {
 			} else {
 				if (ArgObj.modelSelections == ArgumentObj.ModelSelections.DiagSelection) {
 					ActivateControl(false);
-					for (retry = 0; retry < 2; retry++) {
+					for (retry = 0; retry < ENTER_DEBUGGER_RETRY; retry++) {
 						state = serialinterface.EnterDebugger();
 						Thread.Sleep(100);
 						if (state == ParserErrors.ErrorOK) {
@@ -2347,14 +2347,14 @@ namespace Alleza.Nup {
 						}
 					}
 
-					if (retry == 2) {
+					if (retry == ENTER_DEBUGGER_RETRY) {
 						serialinterface.Close();
 						DisplayStatus(0, "Serial COM port closed.\n\r", LogLevels.DebugSave);
 						serialinterface.BaudRate = 38400;
 						if (serialinterface.InitializeUART() == FTD2XX_NET.FTDI.FT_STATUS.FT_OK) {
 							DisplayStatus(0, "Serial COM port opened\n\r", LogLevels.DebugSave);
 						}
-						for (retry = 0; retry < 2; retry++) {
+						for (retry = 0; retry < ENTER_DEBUGGER_RETRY; retry++) {
 							state = serialinterface.EnterDebugger();
 							Thread.Sleep(100);
 							if (state == ParserErrors.ErrorOK) {
@@ -2362,7 +2362,7 @@ namespace Alleza.Nup {
 							}
 						}
 					}
-					for (retry = 0; retry < 2; retry++) {
+					for (retry = 0; retry < ENTER_DEBUGGER_RETRY; retry++) {
 						state = serialinterface.EnterDebugger();
 						Thread.Sleep(100);
 						if (state == ParserErrors.ErrorOK) {
@@ -2370,17 +2370,17 @@ namespace Alleza.Nup {
 						}
 					}
 
-					if ((state == ParserErrors.ErrorTimeOut) && (retry == 2)) {
+					if ((state == ParserErrors.ErrorTimeOut) && (retry == ENTER_DEBUGGER_RETRY)) {
 						ArgObj.modelSelections = ArgumentObj.ModelSelections.NeedManualSelection;
 					} else {
-						for (retry = 0; retry < 2; retry++) {
+						for (retry = 0; retry < PARSE_VERSION_RETRY; retry++) {
 							state = serialinterface.ParseVersion("ver\r");
 							if (state == ParserErrors.ErrorOK) {
 								break;
 							}
 							Thread.Sleep(0);
 						}
-						if ((state == ParserErrors.ErrorTimeOut) || (retry == 2)) {
+						if ((state == ParserErrors.ErrorTimeOut) || (retry == PARSE_VERSION_RETRY)) {
 							ArgObj.modelSelections = ArgumentObj.ModelSelections.NeedManualSelection;
 						} else if (state == ParserErrors.ErrorOK) {
 							state = serialinterface.ParseGammaVersion("ccm\r");

@@ -813,7 +813,7 @@ namespace Alleza.Nup
                     {
                         foreach (FileXmlInfo tmp in tempPackage.FileList)
                         {
-                            if (tmp.CompareVesion(null) == 99)
+                            if (tmp.CompareVesion(null) == FileXmlInfo.Difference.ALWAYSUPDATE)
                             {
                                 string imageFile, chipname;
                                 imageFile = tmp.name;

@@ -1686,7 +1686,7 @@ namespace Alleza.Nup
 					{
 						foreach (FileXmlInfo fi in objPackageinfo.FileList) 
                         {
-                            if (fi.CompareVesion(null) == 99)
+                            if (fi.CompareVesion(null) == FileXmlInfo.Difference.ALWAYSUPDATE)
                             {
                                 String filename = fi.name;
                                 String chipname = fi.devid.Split('_')[0];

@@ -348,7 +348,7 @@ namespace Alleza.Remote.Konica
                 {
                     case SpeedModes.Normal:
                     case SpeedModes.Fast:
-                        Write("SPMS," + ((int)value == 0 ? "0" : "1") + "\r");
+                        Write("SPMS," + (value == SpeedModes.Normal ? "0" : "1") + "\r");
                         break;
                     case SpeedModes.Multi :
                         Write("SPMS,2," + this.IntegrationTimeInSecond.ToString() + "\r");
