@@ -72,8 +72,7 @@ namespace Alleza.Nup
             // empty.
             if (dotted_name != IntPtr.Zero)
             {
-                string dotted = Marshal.PtrToStringAnsi(dotted_name);
-                return dotted;
+                return Marshal.PtrToStringAnsi(dotted_name);
             }
 
             return null;

@@ -228,10 +228,9 @@ namespace Alleza.Display
         /// </summary>
         public Matrix PrimaryMatrix()
         {
-            Matrix outMatrix = new Matrix(this.Red.x, this.Green.x, this.Blue.x,
+            return new Matrix(this.Red.x, this.Green.x, this.Blue.x,
                 this.Red.y, this.Green.y, this.Blue.y,
                 1 - (this.Red.x + this.Red.y), 1 - (this.Green.x + this.Green.y), 1 - (this.Blue.x + this.Blue.y));
-            return outMatrix;
         }
 
         /// <summary>
@@ -250,9 +249,7 @@ namespace Alleza.Display
             Matrix D2 = new Matrix(D[0], 0, 0, 0, D[1], 0, 0, 0, D[2]);
             // Scales each column of the primary matrix by its factor, so the middle row holds the
             // luminance weights.
-            Matrix Nv = X * D2;
-
-            return Nv;
+            return X * D2;
         }
 
         public static Matrix Transform(ColorSpace s, ColorSpace t)

@@ -863,11 +863,9 @@ namespace Alleza.Display
             {
                 // NTSC and PAL names carry no scan or rate suffix.
                 case VideoFormatBases.NTSC:
-                    strResult = "NTSC";
-                    return strResult;
+                    return "NTSC";
                 case VideoFormatBases.PAL:
-                    strResult = "PAL";
-                    return strResult;
+                    return "PAL";
 
                 case VideoFormatBases.SD480:
                 case VideoFormatBases.SD480Wide:
