@@ -15,7 +15,7 @@ using Xunit;
 
 namespace Alleza.Tests
 {
-    // The update job (J2-J4, J10) of the forms, from a click on Update, against the stand-ins:
+    // The update job of the forms, from a click on Update, against the stand-ins:
     // the update server (stubs/UpdateServer on its sample data), nz.exe (stubs/nz) and the
     // simulated board (stubs/board), whose programmed contents are read back at the end.
     public class UpdateJobTests : IDisposable
@@ -113,7 +113,7 @@ namespace Alleza.Tests
             }
         }
 
-        // J3 from Update: databases into temp\, detection, download, test and unpack, the table
+        // From Update: databases into temp\, detection, download, test and unpack, the table
         // of detected and latest versions, the confirm, every file programmed, resume.
         [Theory]
         [InlineData(typeof(FormAdvance), "selrerex.SX-310.RTM.2.2.0.0.2024.0502.zip", "SX-310", "2.2.0.0", "1.5.0.0", "1.0.4.0")]
@@ -141,7 +141,7 @@ namespace Alleza.Tests
                 model + ".cpld.epm240_cpld.RTM." + cpld + ".pof", model + ".pmd.GAMMA.RTM.1.3.0.14.bit");
         }
 
-        // J2: the channel buttons pick the package of that channel.
+        // The channel buttons pick the package of that channel.
         [Theory]
         [InlineData("radioButtonRC", "selrerex.SX-310.RC.2.3.0.1.2024.0520.zip", "2.3.0.1")]
         [InlineData("radioButtonBeta", "selrerex.SX-310.BETA.2.4.0.0.2024.0601.zip", "2.4.0.0")]
@@ -154,7 +154,7 @@ namespace Alleza.Tests
             Assert.True(File.Exists(Path.Combine(Temp, package)));
         }
 
-        // J4: Manual, a model and a release from the server's list, then Update programs that
+        // Manual, a model and a release from the server's list, then Update programs that
         // release whatever the board holds.
         [Fact]
         public void ManualUpdateProgramsTheChosenRelease()
@@ -223,7 +223,7 @@ namespace Alleza.Tests
             ui.WaitLog("Warning: Not available model.");
         }
 
-        // J10: a server that is down gives the maintenance message.
+        // A server that is down gives the maintenance message.
         [Fact]
         public void ServerDownGivesMaintenanceMessage()
         {
@@ -232,7 +232,7 @@ namespace Alleza.Tests
             ui.WaitLog("ERROR : Cannot find the package. The server may be in maintenance. Please, try later.");
         }
 
-        // J10: an error during the update (here a broken device database) offers the report,
+        // An error during the update (here a broken device database) offers the report,
         // which opens on the log.
         [Fact]
         public void ErrorDuringUpdateOpensReportOnTheLog()
