@@ -357,7 +357,7 @@ namespace Alleza.Nup {
 		}
 
 		private DownloadErrors DownloadDB() {
-			DownloadErrors index;
+			DownloadErrors err;
 			XmlDocument dbDoc = new XmlDocument();
 			string datestring;
 
@@ -367,8 +367,8 @@ namespace Alleza.Nup {
 				if (!Directory.Exists(mConfig.DefaultXmlPath)){
 					Directory.CreateDirectory(mConfig.DefaultXmlPath);
 				}
-				if((index = DownloadFilefromSelrerex(mConfig.PackageXmlName, ((this.Text.Split(' ')[0] != "Nup") ? "U=" + serialinterface.OEM.ToString() : ""))) != DownloadErrors.OK) {
-					return index;
+				if((err = DownloadFilefromSelrerex(mConfig.PackageXmlName, ((this.Text.Split(' ')[0] != "Nup") ? "U=" + serialinterface.OEM.ToString() : ""))) != DownloadErrors.OK) {
+					return err;
 				} else {
 					dbDoc.Load(mConfig.DefaultXmlPath + mConfig.PackageXmlName);
 					datestring = dbDoc.DocumentElement.CreateNavigator().Select("/DOC").Current.GetAttribute("date", "");
@@ -376,32 +376,32 @@ namespace Alleza.Nup {
 
 					switch (this.Text.Split(' ')[0]) {
 						case "Nup":
-							if ((index = DownloadFilefromSelrerex(mConfig.ModelXmlName, "U=" + serialinterface.OEM.ToString() + "&C=M")) != DownloadErrors.OK) {
-								return index;
+							if ((err = DownloadFilefromSelrerex(mConfig.ModelXmlName, "U=" + serialinterface.OEM.ToString() + "&C=M")) != DownloadErrors.OK) {
+								return err;
 							} else {
 								dbDoc.Load(mConfig.DefaultXmlPath + mConfig.ModelXmlName);
 								datestring = dbDoc.DocumentElement.CreateNavigator().Select("/DOC").Current.GetAttribute("date", "");
 								DisplayStatus(0, string.Format("Success...Update date:{0}\n\r", datestring), LogLevels.DebugSave);
-								if ((index = DownloadFilefromSelrerex(mConfig.MarsahllModelXmlName, "U=velvito&C=M")) != DownloadErrors.OK) {
-									return index;
+								if ((err = DownloadFilefromSelrerex(mConfig.MarsahllModelXmlName, "U=velvito&C=M")) != DownloadErrors.OK) {
+									return err;
 								} else {
 									dbDoc.Load(mConfig.DefaultXmlPath + mConfig.MarsahllModelXmlName);
 									datestring = dbDoc.DocumentElement.CreateNavigator().Select("/DOC").Current.GetAttribute("date", "");
 									DisplayStatus(0, string.Format("Success...Update date:{0}\n\r", datestring), LogLevels.DebugSave);
-									if ((index = DownloadFilefromSelrerex(mConfig.RalrerioModelXmlName, "U=ralrerio&C=M")) != DownloadErrors.OK) {
-										return index;
+									if ((err = DownloadFilefromSelrerex(mConfig.RalrerioModelXmlName, "U=ralrerio&C=M")) != DownloadErrors.OK) {
+										return err;
 									} else {
 										dbDoc.Load(mConfig.DefaultXmlPath + mConfig.RalrerioModelXmlName);
 										datestring = dbDoc.DocumentElement.CreateNavigator().Select("/DOC").Current.GetAttribute("date", "");
 										DisplayStatus(0, string.Format("Success...Update date:{0}\n\r", datestring), LogLevels.DebugSave);
-										if ((index = DownloadFilefromSelrerex(mConfig.DravonixModelXmlName, "U=dravonix&C=M")) != DownloadErrors.OK) {
-											return index;
+										if ((err = DownloadFilefromSelrerex(mConfig.DravonixModelXmlName, "U=dravonix&C=M")) != DownloadErrors.OK) {
+											return err;
 										} else {
 											dbDoc.Load(mConfig.DefaultXmlPath + mConfig.DravonixModelXmlName);
 											datestring = dbDoc.DocumentElement.CreateNavigator().Select("/DOC").Current.GetAttribute("date", "");
 											DisplayStatus(0, string.Format("Success...Update date:{0}\n\r", datestring), LogLevels.DebugSave);
-											if ((index = DownloadFilefromSelrerex(mConfig.IxrinoModelXmlName, "U=ixrino&C=M")) != DownloadErrors.OK) {
-												return index;
+											if ((err = DownloadFilefromSelrerex(mConfig.IxrinoModelXmlName, "U=ixrino&C=M")) != DownloadErrors.OK) {
+												return err;
 											} else {
 												dbDoc.Load(mConfig.DefaultXmlPath + mConfig.IxrinoModelXmlName);
 												datestring = dbDoc.DocumentElement.CreateNavigator().Select("/DOC").Current.GetAttribute("date", "");
@@ -414,16 +414,16 @@ namespace Alleza.Nup {
 							break;
 
 						default:
-							if ((index = DownloadFilefromSelrerex(mConfig.ModelXmlName, "U=" + serialinterface.OEM.ToString() + "&C=M")) != DownloadErrors.OK) {
-								return index;
+							if ((err = DownloadFilefromSelrerex(mConfig.ModelXmlName, "U=" + serialinterface.OEM.ToString() + "&C=M")) != DownloadErrors.OK) {
+								return err;
 							}
 							dbDoc.Load(mConfig.DefaultXmlPath + mConfig.ModelXmlName);
 							datestring = dbDoc.DocumentElement.CreateNavigator().Select("/DOC").Current.GetAttribute("date", "");
 							DisplayStatus(0, string.Format("Success...Update date:{0}\n\r", datestring), LogLevels.DebugSave);
 							break;
 					}
-					if ((index = DownloadFilefromSelrerex(mConfig.DeviceXmlName, "deviceDB")) != DownloadErrors.OK) {
-						return index;
+					if ((err = DownloadFilefromSelrerex(mConfig.DeviceXmlName, "deviceDB")) != DownloadErrors.OK) {
+						return err;
 					} else {
 						dbDoc.Load(mConfig.DefaultXmlPath + mConfig.DeviceXmlName);
 						datestring = dbDoc.DocumentElement.CreateNavigator().Select("/DOC").Current.GetAttribute("date", "");
