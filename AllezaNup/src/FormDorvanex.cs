@@ -2221,7 +2221,7 @@ namespace Alleza.Nup
         public bool AttachChain()
         {
             ProgramErrors errcode;
-            string strError;
+            string cmd;
             int count;
             if (serialinterface.InitializeUART() != FTDI.FT_STATUS.FT_OK )
             {
@@ -2239,8 +2239,8 @@ namespace Alleza.Nup
             }
             serialinterface.jtagtaps.Clear();
             serialinterface.ProductInfo.Clear();
-            strError = "set tap scan";
-                errcode = ParseCommand(strError.Length, strError);
+            cmd = "set tap scan";
+                errcode = ParseCommand(cmd.Length, cmd);
             if (errcode == ProgramErrors.ERROR_JTAG_CONNECTION_FAIL)
             {
                 System.Windows.Forms.MessageBox.Show("Please check service card connection, target power, etc.");
@@ -2259,26 +2259,26 @@ namespace Alleza.Nup
             {
                 if (serialinterface.jtagtaps[count].ChipName == "ip00cx")
                 {
-                    strError = "set init";
+                    cmd = "set init";
                     
-                    if ((errcode=ParseCommand(strError.Length, strError)) != ProgramErrors.OK)
+                    if ((errcode=ParseCommand(cmd.Length, cmd)) != ProgramErrors.OK)
                     {
                         return false;
                     }
                     
-                    strError = "set examine";
-                    if ((errcode =ParseCommand(strError.Length, strError))!= ProgramErrors.OK)
+                    cmd = "set examine";
+                    if ((errcode =ParseCommand(cmd.Length, cmd))!= ProgramErrors.OK)
                     {
                         return false;
                     }
-                        strError = "set halt 5 " + serialinterface.jtagtaps[count].ChipName + ".cpu";
-                    if ((errcode =ParseCommand(strError.Length, strError))!= ProgramErrors.OK)
+                        cmd = "set halt 5 " + serialinterface.jtagtaps[count].ChipName + ".cpu";
+                    if ((errcode =ParseCommand(cmd.Length, cmd))!= ProgramErrors.OK)
                     {
                         return false;
                     }
                    
-                        strError = "set pll ip00cx";
-                    if ((errcode =ParseCommand(strError.Length, strError))!= ProgramErrors.OK)
+                        cmd = "set pll ip00cx";
+                    if ((errcode =ParseCommand(cmd.Length, cmd))!= ProgramErrors.OK)
                     {
                         return false;
                     }
