@@ -210,7 +210,8 @@ namespace Alleza.Tests
             ui = new Ui(typeof(FormAdvance), StartServer(Data));
             ui.Click("bttnUpdate");
             ui.WaitLog("Zip Error code:ErrorFatal");
-            Assert.False(File.Exists(Path.Combine(Temp, Latest)));
+            // The worker deletes the package just after it logs the error.
+            ui.Until(() => File.Exists(Path.Combine(Temp, Latest)) ? null : "deleted");
         }
 
         // A board whose chain is no model of the brand: the model is not available.
