@@ -60,9 +60,7 @@ namespace Alleza.Nup
         {
             // Reads the first 4-byte ID at expected_ids. A null pointer means no expected ID is
             // configured and gives zero.
-            if (expected_ids == IntPtr.Zero)
-                return String.Format("0x{0, 8:X8}", 0u);
-            uint idValue = (uint)Marshal.ReadInt32(expected_ids);
+            uint idValue = expected_ids == IntPtr.Zero ? 0u : (uint)Marshal.ReadInt32(expected_ids);
             return String.Format("0x{0, 8:X8}", idValue);
         }
 
