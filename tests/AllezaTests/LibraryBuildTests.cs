@@ -13,7 +13,7 @@ namespace Alleza.Tests
     public class LibraryBuildTests
     {
         [Fact]
-        public void ColorSpaceGivesBT709MatrixAndIdentityTransform()
+        public void ColorSpaceGivesBT709MatrixAndTransformsSourceToTarget()
         {
             ColorSpace bt709 = new ColorSpace(ColorSpaces.BT709);
             Matrix npm = bt709.ToNPM();
@@ -28,6 +28,13 @@ namespace Alleza.Tests
             Matrix t = ColorSpace.Transform(bt709, new ColorSpace(ColorSpaces.BT709));
             for (int i = 0; i < 9; i++)
                 Assert.Equal(i % 4 == 0 ? 1.0 : 0.0, t[i], 1e-5);
+
+            // EBU red, taken to NTSC 1953 RGB, shows on an NTSC 1953 display as EBU red.
+            ColorSpace ebu = new ColorSpace(ColorSpaces.EBU);
+            ColorSpace ntsc = new ColorSpace(ColorSpaces.NTSC1953);
+            float[] red = ntsc.ToNPM() * (ColorSpace.Transform(ebu, ntsc) * new float[] { 1, 0, 0 });
+            Assert.Equal(ebu.Red.x, red[0] / (red[0] + red[1] + red[2]), 1e-4);
+            Assert.Equal(ebu.Red.y, red[1] / (red[0] + red[1] + red[2]), 1e-4);
         }
 
         [Fact]

@@ -254,9 +254,9 @@ namespace Alleza.Display
 
         public static Matrix Transform(ColorSpace s, ColorSpace t)
         {
-            // Inverse of the source matrix times the target matrix; the order decides which space
-            // is mapped onto which.
-            Matrix outMatrix = Matrix.Inverse(s.ToNPM()) * t.ToNPM();
+            // Inverse of the target matrix times the source matrix: source RGB to XYZ, then XYZ
+            // to target RGB.
+            Matrix outMatrix = Matrix.Inverse(t.ToNPM()) * s.ToNPM();
             float A = outMatrix[0] + outMatrix[1] + outMatrix[2];
             float B = outMatrix[3] + outMatrix[4] + outMatrix[5];
             float C = outMatrix[6] + outMatrix[7] + outMatrix[8];
