@@ -474,25 +474,26 @@ namespace Alleza.Nup
 
 		public bool IsExistXmlDB()
 		{
+			bool isExist = true;
 
-			// This always returns true. A missing file only clears the two flags, and nothing here
-			// sets them back to true.
+			// Returns false when a database file is missing. A missing file also clears the two
+			// flags, and nothing here sets them back to true.
 			if(!File.Exists(DefaultXmlPath + this.PackageXmlName))
 			{
-				this.IsExistXML = false;
+				this.IsExistXML = isExist = false;
 				this.IsLocalUpdate = false;
 			}
 			if(!File.Exists(DefaultXmlPath + this.ModelXmlName))
 			{
-				this.IsExistXML = false;
+				this.IsExistXML = isExist = false;
 				this.IsLocalUpdate = false;
 			}
 			if(!File.Exists(DefaultXmlPath + this.DeviceXmlName))
 			{
-				this.IsExistXML = false;
+				this.IsExistXML = isExist = false;
 				this.IsLocalUpdate = false;
 			}
-			return true;
+			return isExist;
 		}
 
 		public InterfaceInfo GetInterfaceInfo()
@@ -908,7 +909,7 @@ namespace Alleza.Nup
 							tmpstr = filepathIter.Current.GetAttribute("version","").Split(new char [] {'.'},StringSplitOptions.RemoveEmptyEntries);
 							// A version needs at least two parts; missing third and fourth parts
 							// become 0. Each part must fit in a byte, or Convert throws, and the
-							// catch below shows the error in a message box.
+							// catch below shows the error in a message box and returns it.
 							if(tmpstr.Length < 2)
 							{
 								return packages.Package.target.ToString() + "-->" + packages.Package.release.ToString() + "--> Version number is not valid, ex) xx.xx.xx.xx";
@@ -952,7 +953,7 @@ namespace Alleza.Nup
 
 					
 						// Hashtable.Add throws on a duplicate target. The exception is caught
-						// below, so packages after it are not loaded.
+						// below and returned as the error, so packages after it are not loaded.
 						mPackageList.Add(packages.Package.target, packages);
 					}
 				}
@@ -961,6 +962,7 @@ namespace Alleza.Nup
 			catch(Exception ex)
 			{
 				MessageBox.Show(ex.ToString());
+				return "GetPackageInfo: " + ex.Message;
 			}
 			return null;
 

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using Alleza.Nup;
 using Xunit;
@@ -29,6 +30,21 @@ namespace Alleza.Tests
             PackagesInfo package = (PackagesInfo)config.mPackageList["SX-310"];
             Assert.Equal("release note", package.Note.name);
             Assert.Equal("5.6.7.8", package.Note.version.ToString());
+        }
+
+        // The database check fails while one of the three databases is missing.
+        [Fact]
+        public void DatabaseCheckFailsWhileADatabaseIsMissing()
+        {
+            ConfigXml config = new ConfigXml();
+            config.DefaultXmlPath = Path.Combine(Path.GetTempPath(), "alleza-db-" + Guid.NewGuid().ToString("N")) + "/";
+            Directory.CreateDirectory(config.DefaultXmlPath);
+            File.WriteAllText(config.DefaultXmlPath + config.PackageXmlName, "<DOC/>");
+            File.WriteAllText(config.DefaultXmlPath + config.DeviceXmlName, "<DOC/>");
+            Assert.False(config.IsExistXmlDB());
+            File.WriteAllText(config.DefaultXmlPath + config.ModelXmlName, "<DOC/>");
+            Assert.True(config.IsExistXmlDB());
+            Directory.Delete(config.DefaultXmlPath, true);
         }
 
         // A scanned id whose version nibble differs from the database's finds the tap through
