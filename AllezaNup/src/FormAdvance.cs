@@ -1143,6 +1143,7 @@ namespace Alleza.Nup
             else
             {
                 DisplayStatus(0, "Fail to download release package.\n\r", LogLevels.User);
+                ArgObj.isFinished = true;
                 return;
             }
 
@@ -1624,6 +1625,8 @@ namespace Alleza.Nup
                     if (DownloadDB() != DownloadErrors.OK)
                     {
                         DisplayStatus(0, string.Format("ERROR : Cannot find the package. The server may be in maintenance. Please, try later.\n\r"), LogLevels.User);
+                        this.Cursor = Cursors.Default;
+                        this.ArgObj.isFinished = true;
                         return;
                     }
                 }
@@ -2400,6 +2403,8 @@ namespace Alleza.Nup
                         if (DownloadDB() != DownloadErrors.OK)
                         {
                             DisplayStatus(0, string.Format("ERROR : Cannot find the package. The server may be in maintenance. Please, try later.\n\r"), LogLevels.User);
+                            this.Cursor = Cursors.Default;
+                            this.ArgObj.isFinished = true;
                             return;
                         }
                     }

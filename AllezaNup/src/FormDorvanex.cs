@@ -1677,7 +1677,7 @@ namespace Alleza.Nup
         }
         public void webClient_DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
         {
-            if (e.Error != null) { DisplayStatus(0, "Fail to download release package.\n\r", LogLevels.User); return; }
+            if (e.Error != null) { DisplayStatus(0, "Fail to download release package.\n\r", LogLevels.User); ArgObj.isFinished = true; return; }
             else DisplayStatus(0, "Release package is successfully downloaded.\n\r", LogLevels.User);
             if (!File.Exists(mConfig.DefaultXmlPath + GetPackageName()))
             {
@@ -2048,6 +2048,8 @@ namespace Alleza.Nup
                     if (DownloadDB() != DownloadErrors.OK)
                     {
                         DisplayStatus(0, "ERROR : Cannot find the package. The server may be in maintenance. Please, try later.\n\r", LogLevels.User);
+                        ArgObj.isFinished = true;
+                        this.Cursor = Cursors.Default;
                         return;
                     }
                 }
@@ -2754,6 +2756,8 @@ namespace Alleza.Nup
                         if (DownloadDB() != DownloadErrors.OK)
                         {
                             DisplayStatus(0, "ERROR : Cannot find the package. The server may be in maintenance. Please, try later.\n\r", LogLevels.User);
+                            this.Cursor = Cursors.Default;
+                            ArgObj.isFinished = true;
                             return;
                         }
                     }

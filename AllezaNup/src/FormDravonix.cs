@@ -668,6 +668,7 @@ namespace Alleza.Nup
             else
             {
                 DisplayStatus(0, "Fail to download release package.\n\r", LogLevels.User);
+                ArgObj.isFinished = true;
                 return;
             }
 
@@ -1040,6 +1041,8 @@ namespace Alleza.Nup
                     if (DownloadDB() != DownloadErrors.OK)
                     {
                         DisplayStatus(0, "ERROR : Cannot find the package. The server may be in maintenance. Please, try later.\n\r", LogLevels.User);
+                        ArgObj.isFinished = true;
+                        this.Cursor = Cursors.Default;
                         return;
                     }
                 }
@@ -1764,6 +1767,8 @@ namespace Alleza.Nup
                 if (DownloadDB() != DownloadErrors.OK)
                 {
                     DisplayStatus(0, "ERROR : Cannot find the package. The server may be in maintenance. Please, try later.\n\r", LogLevels.User);
+                    this.Cursor = Cursors.Default;
+                    ArgObj.isFinished = true;
                     return;
                 }
             }

@@ -976,6 +976,7 @@ namespace Alleza.Nup
             else
             {
                 DisplayStatus(0, "Fail to download release package.\n\r", LogLevels.User);
+                ArgObj.isFinished = true;
                 return;
             }
 
@@ -1368,6 +1369,8 @@ namespace Alleza.Nup
                     if (DownloadDB() != DownloadErrors.OK)
                     {
                         DisplayStatus(0, "ERROR : Cannot find the package. The server may be in maintenance. Please, try later.\n\r", LogLevels.User);
+                        ArgObj.isFinished = true;
+                        Cursor = Cursors.Default;
                         return;
                     }
                 }
@@ -2105,6 +2108,8 @@ namespace Alleza.Nup
                         if (DownloadDB() != DownloadErrors.OK)
                         {
                             DisplayStatus(0, "ERROR : Cannot find the package. The server may be in maintenance. Please, try later.\n\r", LogLevels.User);
+                            this.Cursor = Cursors.Default;
+                            ArgObj.isFinished = true;
                             return;
                         }
                     }

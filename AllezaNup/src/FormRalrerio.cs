@@ -708,6 +708,7 @@ namespace Alleza.Nup {
 				DisplayStatus(0, string.Format("Release package is successfully downloaded.\n\r"), LogLevels.User);
 			} else {
 				DisplayStatus(0, string.Format("Fail to download release package.\n\r"), LogLevels.User);
+				ArgObj.isFinished = true;
 				return;
 			}
 			if (!File.Exists(mConfig.DefaultXmlPath + GetPackageName())) {
@@ -1048,6 +1049,8 @@ namespace Alleza.Nup {
 				if (netstate) {
 					if (DownloadDB() != DownloadErrors.OK) {
 						DisplayStatus(0, "ERROR : Cannot find the package. The server may be in maintenance. Please, try later.\n\r", LogLevels.User);
+						ArgObj.isFinished = true;
+						this.Cursor = Cursors.Default;
 						return;
 					}
 				} else {
@@ -1702,6 +1705,8 @@ namespace Alleza.Nup {
 					if (netstate) {
 						if (DownloadDB() != DownloadErrors.OK) {
 							DisplayStatus(0, "ERROR : Cannot find the package. The server may be in maintenance. Please, try later.\n\r", LogLevels.User);
+							this.Cursor = Cursors.Default;
+							ArgObj.isFinished = true;
 							return;
 						}
 					} else {

@@ -664,6 +664,7 @@ namespace Alleza.Nup
             else
             {
                 DisplayStatus(0, "Fail to download release package.\n\r", LogLevels.User);
+                ArgObj.isFinished = true;
                 return;
             }
 
@@ -1035,6 +1036,8 @@ namespace Alleza.Nup
                     if (DownloadDB() != DownloadErrors.OK)
                     {
                         DisplayStatus(0, "ERROR : Cannot find the package. The server may be in maintenance. Please, try later.\n\r", LogLevels.User);
+                        Cursor = Cursors.Default;
+                        ArgObj.isFinished = true;
                         return;
                     }
                 }
@@ -1791,6 +1794,8 @@ namespace Alleza.Nup
                         if (DownloadDB() != DownloadErrors.OK)
                         {
                             DisplayStatus(0, "ERROR : Cannot find the package. The server may be in maintenance. Please, try later.\n\r", LogLevels.User);
+                            Cursor = Cursors.Default;
+                            ArgObj.isFinished = true;
                             return;
                         }
                     }

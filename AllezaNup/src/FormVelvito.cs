@@ -1524,6 +1524,7 @@ namespace Alleza.Nup
             else
             {
                 DisplayStatus(0, "Fail to download release package.\n\r", LogLevels.User);
+                ArgObj.isFinished = true;
                 return;
             }
             if (!File.Exists(mConfig.DefaultXmlPath + GetPackageName()))
@@ -1892,6 +1893,8 @@ namespace Alleza.Nup
                     if (DownloadDB() != DownloadErrors.OK)
                     {
                         DisplayStatus(0, "ERROR : Cannot find the package. The server may be in maintenance. Please, try later.\n\r", LogLevels.User);
+                        Cursor = System.Windows.Forms.Cursors.Default;
+                        ArgObj.isFinished = true;
                         return;
                     }
                 }
@@ -2617,6 +2620,8 @@ namespace Alleza.Nup
                         if (DownloadDB() != DownloadErrors.OK)
                         {
                             DisplayStatus(0, "ERROR : Cannot find the package. The server may be in maintenance. Please, try later.\n\r", LogLevels.User);
+                            Cursor = System.Windows.Forms.Cursors.Default;
+                            ArgObj.isFinished = true;
                             return;
                         }
                     }
