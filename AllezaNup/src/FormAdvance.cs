@@ -3397,13 +3397,16 @@ namespace Alleza.Nup
         #region backgroundWorker_Extraction_RunWorkerCompleted
         private void backgroundWorker_Extraction_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            if (ArgObj.ExtractionStatus == ZipErrors.OK)
+            if (e.Error == null && ArgObj.ExtractionStatus == ZipErrors.OK)
             {
                 if (!CheckUpdate(ArgObj))
                 {
                     DisplayStatus(0, "Corruption detected. Cleaned up. Please, try again.\n\r", LogLevels.User);
                     File.Delete(mConfig.DefaultXmlPath + GetPackageName());
                     ReportErrors();
+                    ArgObj.Index = (ushort)dgvInformation.Rows.Count;
+                    ArgObj.isFinished = true;
+                    return;
                 }
                 ProgramAuto(ArgObj);
             }

@@ -2624,7 +2624,7 @@ namespace Alleza.Nup
 
     private void backgroundWorker_Extraction_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
     {
-        if (ArgObj.ExtractionStatus == FormDravonix.ZipErrors.OK)
+        if (e.Error == null && ArgObj.ExtractionStatus == FormDravonix.ZipErrors.OK)
         {
             if (!CheckUpdate(ArgObj))
             {
@@ -2632,6 +2632,9 @@ namespace Alleza.Nup
                 File.Delete(mConfig.DefaultXmlPath + GetPackageName());
 
                 ReportErrors();
+                ArgObj.Index = (UInt16)dgvInformation.Rows.Count;
+                ArgObj.isFinished = true;
+                return;
             }
             ProgramAuto(ArgObj);
             return;

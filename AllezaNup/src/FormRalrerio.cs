@@ -2548,11 +2548,14 @@ namespace Alleza.Nup {
 		}
 
 		private void backgroundWorker_Extraction_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e) {
-			if (ArgObj.ExtractionStatus == ZipErrors.OK) {
+			if (e.Error == null && ArgObj.ExtractionStatus == ZipErrors.OK) {
 				if (!this.CheckUpdate(ArgObj)) {
 					DisplayStatus(0, "Corruption detected. Cleaned up. Please, try again.\n\r", LogLevels.User);
 					File.Delete(mConfig.DefaultXmlPath + this.GetPackageName());
 					ReportErrors();
+					ArgObj.Index = (ushort)dgvInformation.Rows.Count;
+					ArgObj.isFinished = true;
+					return;
 				}
 				ProgramAuto(ArgObj);
 			} else {
