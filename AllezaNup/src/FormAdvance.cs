@@ -1688,7 +1688,7 @@ namespace Alleza.Nup
 			}
 			else
 			{
-			 	mErrorReport.Close();
+			 	mErrorReport.Flush();
 				FormReport dlg = new FormReport(this.Text + ".log.txt");
 				dlg.Show();
 		}

@@ -1096,7 +1096,7 @@ namespace Alleza.Nup
                 return;
             }
 
-            mErrorReport.Close();
+            mErrorReport.Flush();
             FormReport formReport = new FormReport(Text + ".log.txt");
             formReport.Show();
         }

@@ -1431,7 +1431,7 @@ namespace Alleza.Nup
                 Close();
                 return;
             }
-            mErrorReport.Close();
+            mErrorReport.Flush();
             FormReport report = new FormReport(Text + ".log.txt");
             report.Show();
         }

@@ -1101,7 +1101,7 @@ namespace Alleza.Nup {
 			if (MessageBox.Show("Cirtical errors are occured. could you report this errors?", this.ProductName, MessageBoxButtons.YesNo, MessageBoxIcon.Error) == DialogResult.No) {
 				this.Close(); 
 			} else {
-				this.mErrorReport.Close();
+				this.mErrorReport.Flush();
 				FormReport report = new FormReport(this.Text+".log.txt");
 				report.Show();
 			}

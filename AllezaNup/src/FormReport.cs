@@ -27,7 +27,9 @@ namespace Alleza.Nup
 			textBoxLog.ScrollBars = ScrollBars.Both;
 			textBoxLog.WordWrap = false;
 			textBoxLog.Dock = DockStyle.Fill;
-			textBoxLog.Text = File.ReadAllText(Path.Combine(Application.StartupPath, logFileName));
+			// The form that reports goes on logging, so its log is still open for writing.
+			using (StreamReader log = new StreamReader(new FileStream(Path.Combine(Application.StartupPath, logFileName), FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+				textBoxLog.Text = log.ReadToEnd();
 
 			Button bttnCopy = new Button();
 			bttnCopy.Text = "Copy";

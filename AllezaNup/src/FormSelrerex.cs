@@ -1094,7 +1094,7 @@ namespace Alleza.Nup
                 Close();
                 return;
             }
-            mErrorReport.Close();
+            mErrorReport.Flush();
 
             FormReport dlg = new FormReport(this.Text + ".log.txt");
             dlg.Show();

@@ -1956,7 +1956,7 @@ namespace Alleza.Nup
                 this.Close();
                 return;
             }
-            mErrorReport.Close();
+            mErrorReport.Flush();
             FormReport FormReport = new FormReport(this.Text + ".log.txt");
             FormReport.Show();
         }
