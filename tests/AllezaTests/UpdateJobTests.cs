@@ -87,6 +87,26 @@ namespace Alleza.Tests
             Environment.SetEnvironmentVariable("ALLEZA_BOARD", file);
         }
 
+        // A copy of the sample data, changed for the case.
+        string ChangedData(Action<string> change)
+        {
+            string data = Path.Combine(work, "data");
+            foreach (string f in Directory.GetFiles(Data, "*", SearchOption.AllDirectories))
+            {
+                string to = data + f.Substring(Data.Length);
+                Directory.CreateDirectory(Path.GetDirectoryName(to));
+                File.Copy(f, to);
+            }
+            change(data);
+            return data;
+        }
+
+        static void AssertNothingProgrammed()
+        {
+            string state = Environment.GetEnvironmentVariable("ALLEZA_STATE");
+            Assert.False(Directory.Exists(state) && Directory.GetFiles(state).Any());
+        }
+
         static void AssertProgrammed(string package, string mcu, string fpga, string cpld, string pmd)
         {
             string state = Environment.GetEnvironmentVariable("ALLEZA_STATE");
@@ -185,8 +205,7 @@ namespace Alleza.Tests
             ChooseRelease("2.0.0.0");
             ui.Click("bttnUpdate");
             ui.WaitLog("Error: RTM 2.0.0.0. Package is not compatible with the SX-310");
-            Assert.False(Directory.Exists(Environment.GetEnvironmentVariable("ALLEZA_STATE")) &&
-                Directory.GetFiles(Environment.GetEnvironmentVariable("ALLEZA_STATE")).Any());
+            AssertNothingProgrammed();
         }
 
         // Version comparison: a board that already holds the latest versions needs no update.
@@ -214,6 +233,58 @@ namespace Alleza.Tests
             ui.Until(() => File.Exists(Path.Combine(Temp, Latest)) ? null : "deleted");
         }
 
+        // A package that unpacks without one of its files is deleted and reported, nothing is
+        // programmed, and Update is ready again.
+        [Fact]
+        public void PackageMissingAFileIsNotProgrammed()
+        {
+            ui = new Ui(typeof(FormAdvance), StartServer(ChangedData(d => File.Delete(Path.Combine(d, "OCU", Latest, "SX-310.pmd.GAMMA.RTM.1.3.0.14.bit")))));
+            ui.Click("bttnUpdate");
+            Assert.Equal("Cirtical errors are occured. could you report this errors?", ui.Answer("Yes"));
+            ui.WaitLog("Corruption detected. Cleaned up. Please, try again.");
+            ui.WaitReady();
+            AssertNothingProgrammed();
+            Assert.False(File.Exists(Path.Combine(Temp, Latest)));
+        }
+
+        // A package that the verify step cannot read (a file name without the model's parts)
+        // stops the update before anything is checked or programmed.
+        [Fact]
+        public void UnreadablePackageStopsTheUpdate()
+        {
+            ui = new Ui(typeof(FormRalrerio), StartServer(ChangedData(d =>
+                File.WriteAllText(Path.Combine(d, "OCU", "ralrerio.RL-500.RTM.3.0.0.2.2024.0418.zip", "readme.txt"), "notes"))));
+            ui.Click("bttnUpdate");
+            ui.WaitLog("Verify ralrerio.RL-500.RTM.3.0.0.2.2024.0418.zip");
+            ui.WaitReady();
+            Assert.DoesNotContain("Corruption detected", ui.LogText());
+            AssertNothingProgrammed();
+        }
+
+        // A package file that the server does not have: Update is ready again.
+        [Fact]
+        public void FailedPackageDownloadLeavesUpdateReady()
+        {
+            ui = new Ui(typeof(FormAdvance), StartServer(ChangedData(d => Directory.Delete(Path.Combine(d, "OCU", Latest), true))));
+            ui.Click("bttnUpdate");
+            ui.WaitLog("Fail to download release package.");
+            ui.WaitReady();
+        }
+
+        // A package database with a version that is no number is an error, shown and logged, and
+        // the model is not updated.
+        [Fact]
+        public void MalformedPackageDatabaseIsAnError()
+        {
+            ui = new Ui(typeof(FormAdvance), StartServer(ChangedData(d => File.WriteAllText(Path.Combine(d, "packages.xml"),
+                File.ReadAllText(Path.Combine(d, "packages.xml")).Replace("GAMMA.RTM.1.3.0.14.bit\" version=\"1.3.0.14\"", "GAMMA.RTM.1.3.0.14.bit\" version=\"1.3.0.x\"")))));
+            ui.Click("bttnUpdate");
+            Assert.Contains("FormatException", ui.Answer("OK"));
+            ui.WaitLog("GetPackageInfo: ");
+            ui.WaitReady();
+            AssertNothingProgrammed();
+        }
+
         // A board whose chain is no model of the brand: the model is not available.
         [Fact]
         public void UnknownModelIsNotAvailable()
@@ -224,13 +295,14 @@ namespace Alleza.Tests
             ui.WaitLog("Warning: Not available model.");
         }
 
-        // A server that is down gives the maintenance message.
+        // A server that is down gives the maintenance message, and Update is ready again.
         [Fact]
         public void ServerDownGivesMaintenanceMessage()
         {
             ui = new Ui(typeof(FormAdvance), "http://127.0.0.1:" + FreePort() + "/");
             ui.Click("bttnUpdate");
             ui.WaitLog("ERROR : Cannot find the package. The server may be in maintenance. Please, try later.");
+            ui.WaitReady();
         }
 
         // An error during the update (here a broken device database) offers the report,
@@ -238,20 +310,15 @@ namespace Alleza.Tests
         [Fact]
         public void ErrorDuringUpdateOpensReportOnTheLog()
         {
-            string data = Path.Combine(work, "data");
-            Directory.CreateDirectory(data);
-            foreach (string f in Directory.GetFiles(Data))
-                File.Copy(f, Path.Combine(data, Path.GetFileName(f)));
-            File.WriteAllText(Path.Combine(data, "device.1.8.8.xml"), "<DOC date=\"2024-05-02\"><TAP_DB>");
-            ui = new Ui(typeof(FormAdvance), StartServer(data));
+            ui = new Ui(typeof(FormAdvance), StartServer(ChangedData(d =>
+                File.WriteAllText(Path.Combine(d, "device.1.8.8.xml"), "<DOC date=\"2024-05-02\"><TAP_DB>"))));
             ui.Click("bttnUpdate");
             Assert.Equal("Cirtical errors are occured. could you report this errors?", ui.Answer("Yes"));
             string report = ui.Until(() => Application.OpenForms.OfType<FormReport>().Select(f => f.Controls.OfType<TextBox>().Single().Text).SingleOrDefault());
             Assert.Contains("Downloading device.1.8.8.xml from server", report);
             Assert.Contains("DownloadDB", report);
-            // ReportErrors closed the log for the report; closing the window may then fail on
-            // its next log line (DetachChain in FormClosing).
-            Record.Exception(() => ui.Stop());
+            // The log stays open after the report: closing the window logs without failing.
+            ui.Stop();
             ui = null;
         }
 
@@ -298,6 +365,13 @@ namespace Alleza.Tests
                 string log = Path.Combine(Application.StartupPath, Do(() => Form.Text) + ".log.txt");
                 using (FileStream fs = new FileStream(log, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                     return new StreamReader(fs).ReadToEnd();
+            }
+
+            // Waits until Update can be clicked again, which must come without another question.
+            public void WaitReady()
+            {
+                Assert.Equal("ready", Until(() => Application.OpenForms.Cast<Form>().Any(f => f.GetType().Name == "MessageBoxForm") ? "asked"
+                    : ((Button)Field("bttnUpdate")).Enabled ? "ready" : null));
             }
 
             public void WaitLog(string text)
