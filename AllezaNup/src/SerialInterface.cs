@@ -325,15 +325,16 @@ namespace Alleza.Nup
 		public FT_STATUS InitializeJTAG(string option)
 		{
 
-            // Default adapter settings apply when option is null. ParseCommand's return value is
-            // ignored, so ret is always FT_OK and IsJTAGOpen always becomes true.
+            // Default adapter settings apply when option is null. A setup the library refuses
+            // (non-zero) gives FT_OTHER_ERROR and leaves IsJTAGOpen false.
             String args = "set jtag ns24 3000";            
             FT_STATUS ret = FT_STATUS.FT_OK;
             if (option != null)
             {
                 args = "set jtag " + option;                
             }
-            ParseCommand(args.Length, args);
+            if (ParseCommand(args.Length, args) != 0)
+                ret = FT_STATUS.FT_OTHER_ERROR;
             if(ret == FT_STATUS.FT_OK)
                  this.IsJTAGOpen = true;
             else

@@ -12,8 +12,11 @@
  *                      -p counts from the other end, as the forms' tap list does: -p 0 is the
  *                      last tap)
  *
+ * The card is the one JTAG interface: "set jtag" takes ns24 (or NS24_ID, its location) and
+ * refuses any other with ERROR_JTAG_INVALID_INTERFACE (-101).
+ *
  * Return codes are those of the forms' ProgramErrors: 0 OK, 2 FPGAFail, 3 MCUFail,
- * 4 TargetNotDefined, 5 FlashBankNotDefined, 255 UNKNOWN (a command not understood), -111.
+ * 4 TargetNotDefined, 5 FlashBankNotDefined, 255 UNKNOWN (a command not understood), -101, -111.
  */
 #define _GNU_SOURCE
 #include <dlfcn.h>
@@ -27,7 +30,7 @@
 
 enum {
 	OK = 0, FPGAFail = 2, MCUFail = 3, TargetNotDefined = 4, FlashBankNotDefined = 5,
-	UNKNOWN = 255, ERROR_JTAG_CONNECTION_FAIL = -111
+	UNKNOWN = 255, ERROR_JTAG_INVALID_INTERFACE = -101, ERROR_JTAG_CONNECTION_FAIL = -111
 };
 
 /* Same field order as jtag_tap in OpenOCDDefStructures.cs. */
@@ -533,7 +536,9 @@ int ParseCommand(int argc, const char *args)
 		return UNKNOWN;
 	const char *c = argv[1];
 	int ret = UNKNOWN;
-	if (!strcmp(c, "verbose") || !strcmp(c, "jtag") || !strcmp(c, "pll") || !strcmp(c, "resume"))
+	if (!strcmp(c, "jtag") && n > 2 && strcmp(argv[2], "ns24") && strcmp(argv[2], "NS24_ID"))
+		ret = ERROR_JTAG_INVALID_INTERFACE;
+	else if (!strcmp(c, "verbose") || !strcmp(c, "jtag") || !strcmp(c, "pll") || !strcmp(c, "resume"))
 		ret = OK;
 	else if (!strcmp(c, "tap"))
 		ret = cmd_tap(n, argv);

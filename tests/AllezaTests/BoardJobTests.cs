@@ -496,5 +496,19 @@ namespace Alleza.Tests
                 Assert.Null(form.serialinterface.ModelName);
             });
         }
+
+        // An interface in the device database that the JTAG library refuses fails the attach.
+        [Fact]
+        public void RefusedJtagInterfaceFailsTheAttach()
+        {
+            WithForm(form =>
+            {
+                string device = form.mConfig.DefaultXmlPath.Replace('\\', '/') + "device.1.8.8.xml";
+                File.WriteAllText(device, File.ReadAllText(device).Replace("name=\"ns24\"", "name=\"usb-blaster\""));
+                Assert.False(form.AttachChain());
+                Assert.False(form.serialinterface.IsJTAGOpen);
+                Assert.Contains("Fail to open JTAG port!", LogText(form));
+            });
+        }
     }
 }
