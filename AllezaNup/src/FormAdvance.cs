@@ -313,10 +313,10 @@ namespace Alleza.Nup
             }
             catch
             {
-                return;
+                mErrorReport = new StreamWriter(Stream.Null); // the old log cannot be removed (held open or read-only): this run keeps no log
             }
             /********로그 파일 신규 생성***********/
-            mErrorReport = File.AppendText(Application.StartupPath + "\\" + this.Text + ".log.txt");
+            if (mErrorReport == null) mErrorReport = File.AppendText(Application.StartupPath + "\\" + this.Text + ".log.txt");
             /**OS정보 기록**/
             System.OperatingSystem osInfo = Environment.OSVersion;
             Log("OS -->" + osInfo.Platform.ToString() + ":" + osInfo.Version.ToString(), mErrorReport);

@@ -1135,9 +1135,9 @@ namespace Alleza.Nup
             }
             catch
             {
-                return;
+                mErrorReport = new StreamWriter(Stream.Null); // the old log cannot be removed (held open or read-only): this run keeps no log
             }
-            mErrorReport = File.AppendText(Application.StartupPath + "\\" + Text + ".log.txt");
+            if (mErrorReport == null) mErrorReport = File.AppendText(Application.StartupPath + "\\" + Text + ".log.txt");
             System.OperatingSystem osInfo = System.Environment.OSVersion;
             Log("OS -->" + osInfo.Platform.ToString() + ":" + osInfo.Version.ToString(), this.mErrorReport);
             mPrintLogForDLL = new CallBackPrintLogForDll(this.CallBackPrintLogDll);

@@ -117,9 +117,9 @@ namespace Alleza.Nup
             }
             catch
             {
-                return;
+                mErrorReport = new StreamWriter(Stream.Null); // the old log cannot be removed (held open or read-only): this run keeps no log
             }
-            mErrorReport = File.AppendText(Application.StartupPath + "\\" + Text + ".log.txt");
+            if (mErrorReport == null) mErrorReport = File.AppendText(Application.StartupPath + "\\" + Text + ".log.txt");
             OperatingSystem os = System.Environment.OSVersion;
             Log("OS -->" + os.Platform + ":" + os.Version.ToString(), mErrorReport);
 

@@ -344,9 +344,9 @@ namespace Alleza.Nup
             }
             catch (Exception)
             {
-                return;
+                mErrorReport = new StreamWriter(Stream.Null); // the old log cannot be removed (held open or read-only): this run keeps no log
             }
-            mErrorReport = System.IO.File.AppendText(System.Windows.Forms.Application.StartupPath + "\\" + Text + ".log.txt");
+            if (mErrorReport == null) mErrorReport = System.IO.File.AppendText(System.Windows.Forms.Application.StartupPath + "\\" + Text + ".log.txt");
             OperatingSystem os = Environment.OSVersion;
             Log("OS -->" + os.Platform.ToString() + ":" + os.Version.ToString(), mErrorReport);
 

@@ -101,9 +101,9 @@ namespace Alleza.Nup
                 if (File.Exists(Application.StartupPath + "\\" + this.Text + ".log.txt"))
                     File.Delete(Application.StartupPath + "\\" + this.Text + ".log.txt");
             }
-            catch { return; }
+            catch { mErrorReport = new StreamWriter(Stream.Null); } // the old log cannot be removed (held open or read-only): this run keeps no log
 
-            mErrorReport = File.AppendText(Application.StartupPath + "\\" + this.Text + ".log.txt");
+            if (mErrorReport == null) mErrorReport = File.AppendText(Application.StartupPath + "\\" + this.Text + ".log.txt");
             OperatingSystem os = Environment.OSVersion;
             Log("OS -->" + os.Platform.ToString() + ":" + os.Version.ToString(), mErrorReport);
 

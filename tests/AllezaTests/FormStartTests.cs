@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
@@ -57,6 +58,39 @@ namespace Alleza.Tests
                 Assert.Equal("529", si.NS24);
                 Assert.Contains("OS -->", File.ReadAllText(Path.Combine(Application.StartupPath, title + ".log.txt")));
             });
+        }
+
+        // An old log that cannot be deleted (here read-only, chattr +i) is left as it is: the form
+        // starts without a log, finds the card and closes as usual.
+        [Fact]
+        public void LoadGoesOnWhenTheOldLogCannotBeDeleted()
+        {
+            RunSta(() =>
+            {
+                FormAdvance form = new FormAdvance(null);
+                string[] version = form.ProductVersion.Split('.', ' ');
+                string log = Path.Combine(Application.StartupPath, form.Text + " Ver" + version[0] + "." + version[1] + "." + version[2] + ".log.txt");
+                File.WriteAllText(log, "old run\n");
+                Chattr("+i", log);
+                try
+                {
+                    form.Show();
+                    CloseWithoutKill(form);
+                }
+                finally
+                {
+                    Chattr("-i", log);
+                }
+                Assert.Equal("529", form.serialinterface.NS24);
+                Assert.Equal("old run\n", File.ReadAllText(log));
+            });
+        }
+
+        static void Chattr(string flag, string file)
+        {
+            Process chattr = Process.Start(new ProcessStartInfo("chattr", flag + " \"" + file + "\"") { UseShellExecute = false });
+            chattr.WaitForExit();
+            Assert.Equal(0, chattr.ExitCode);
         }
 
         // -255: the Engineer window opens one FormAdvance child in debug mode; the child clears
